@@ -1,0 +1,635 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DialogManager : MonoBehaviour
+{
+	/// <summary>
+	/// The numeric values must match the sprite fields handled in SetAvatar; a value with no case
+	/// leaves the previous portrait shown.
+	/// </summary>
+	public enum AvatarType
+	{
+		Miner = 0,
+		AI = 1,
+		Anna = 2,
+		Desmond = 3,
+		Jacob = 4,
+		John = 5,
+		Juliett = 6,
+		Kate = 7,
+		Mark = 8,
+		Richard = 9,
+		RichardRadio = 10
+	}
+
+	[SerializeField]
+	private GameObject mobileDialogPanel;
+
+	[SerializeField]
+	private Image mobileAvatar;
+
+	[SerializeField]
+	private TextMeshProUGUI mobileDialogMesh;
+
+	private StringBuilder sb;
+	public List<string> sentence = new List<string>();
+
+	public List<AvatarType> queueAvatar = new List<AvatarType>();
+	private bool printRoutineRunning;
+
+	private bool pause;
+
+	[SerializeField]
+	private Sprite avatarMiner;
+
+	[SerializeField]
+	private Sprite avatarAI;
+
+	[SerializeField]
+	private Sprite avatarAnna;
+
+	[SerializeField]
+	private Sprite avatarDesmond;
+
+	[SerializeField]
+	private Sprite avatarJacob;
+
+	[SerializeField]
+	private Sprite avatarJohn;
+
+	[SerializeField]
+	private Sprite avatarJuliett;
+
+	[SerializeField]
+	private Sprite avatarKate;
+
+	[SerializeField]
+	private Sprite avatarMark;
+
+	[SerializeField]
+	private Sprite avatarRichard;
+
+	[SerializeField]
+	private Sprite avatarRichardRadio;
+
+	private static DialogManager s_Instance;
+
+	/// <summary>
+	/// Looked up lazily and cached; if no DialogManager exists this returns null and keeps
+	/// searching on later reads.
+	/// </summary>
+	public static DialogManager Instance
+	{
+		get
+		{
+			if (s_Instance == null)
+			{
+				s_Instance = FindObjectOfType<DialogManager>();
+			}
+			return s_Instance;
+		}
+	}
+
+	private float m_KeyEventTime1;
+
+	private float m_KeyEventTime2;
+
+	public float KeyEventTime1
+	{
+		get
+		{
+			// A cached 0 means the value has not been looked up yet; if no matching event exists
+			// the list is searched again on every read. If several match, the last one in the list
+			// wins.
+			if (m_KeyEventTime1 == 0f)
+			{
+				for (int i = 0; i < StorySettings.StoryEventList.Count; i++)
+				{
+					if (StorySettings.StoryEventList[i].EventType == StoryEvent.Type.MonolithRise3)
+					{
+						m_KeyEventTime1 = StorySettings.StoryEventList[i].Time;
+					}
+				}
+			}
+			return m_KeyEventTime1;
+		}
+	}
+
+	public float KeyEventTime2
+	{
+		get
+		{
+			if (m_KeyEventTime2 == 0f)
+			{
+				for (int i = 0; i < StorySettings.StoryEventList.Count; i++)
+				{
+					if (StorySettings.StoryEventList[i].EventType == StoryEvent.Type.MonolithRise4)
+					{
+						m_KeyEventTime2 = StorySettings.StoryEventList[i].Time;
+					}
+				}
+			}
+			return m_KeyEventTime2;
+		}
+	}
+
+	/// <summary>
+	/// Rebuilt on every read by searching the scene, so each read returns a new list and can differ
+	/// from an earlier read if players die or their DialogIndex changes in between.
+	/// </summary>
+	private List<Player> StoryPlayers
+	{
+		get
+		{
+			List<Player> list = FindObjectsOfType<Player>().ToList<Player>();
+			// Walks backwards so removing an item does not shift the ones still to be checked.
+			for (int i = list.Count - 1; i >= 0; i--)
+			{
+				// Dead players are dropped. Before KeyEventTime1, players whose DialogIndex is 5
+				// or more are dropped; between KeyEventTime1 and KeyEventTime2, players at 10 or
+				// more are dropped. After KeyEventTime2 only death removes a player.
+				if (list[i].isDead || (GameManager.GameTime < KeyEventTime1 && list[i].DialogIndex >= 5) || (GameManager.GameTime >= KeyEventTime1 && GameManager.GameTime < KeyEventTime2 && list[i].DialogIndex >= 10))
+				{
+					list.Remove(list[i]);
+				}
+			}
+			if (list.Count > 1)
+			{
+				// The player with the lowest DialogIndex comes first, so the survivor furthest
+				// behind in the story speaks next.
+				list.Sort(SortByDialogIndex);
+			}
+			this.debugStoryPlayers = list;
+			return list;
+		}
+	}
+
+	public List<Player> debugStoryPlayers;
+
+	private static int SortByDialogIndex(Player p1, Player p2)
+	{
+		return p1.DialogIndex.CompareTo(p2.DialogIndex);
+	}
+
+	public Dictionary<string, List<string>> m_DialogsDict;
+
+	/// <summary>
+	/// Built once on first read, using the language active at that moment; later language changes
+	/// do not refresh these lines.
+	/// </summary>
+	public Dictionary<string, List<string>> DialogsDict
+	{
+		get
+		{
+			if (m_DialogsDict == null)
+			{
+				m_DialogsDict = new Dictionary<string, List<string>>();
+				List<string> list = new List<string>();
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_1);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_2);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_3);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_4);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_5);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_6);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_7);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_8);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_9);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_10);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_11);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_12);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_13);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_14);
+				list.Add(I2.Loc.ScriptLocalization.Story_Anna.dialog_15);
+				Dictionary<string, List<string>> dictionary = this.m_DialogsDict;
+				PlayerData.CharacterTypes characterTypes = PlayerData.CharacterTypes.Anna;
+				// Keys are the CharacterTypes names, and PlayNextStoryDialog looks them up by the
+				// same ToString, so a renamed enum member must match here.
+				dictionary.Add(characterTypes.ToString(), list);
+				List<string> list2 = new List<string>();
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_1);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_2);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_3);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_4);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_5);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_6);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_7);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_8);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_9);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_10);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_11);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_12);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_13);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_14);
+				list2.Add(I2.Loc.ScriptLocalization.Story_Desmond.dialog_15);
+				Dictionary<string, List<string>> dictionary2 = this.m_DialogsDict;
+				characterTypes = PlayerData.CharacterTypes.Desmond;
+				dictionary2.Add(characterTypes.ToString(), list2);
+				List<string> list3 = new List<string>();
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_1);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_2);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_3);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_4);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_5);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_6);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_7);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_8);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_9);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_10);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_11);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_12);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_13);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_14);
+				list3.Add(I2.Loc.ScriptLocalization.Story_Jacob.dialog_15);
+				Dictionary<string, List<string>> dictionary3 = this.m_DialogsDict;
+				characterTypes = PlayerData.CharacterTypes.Jacob;
+				dictionary3.Add(characterTypes.ToString(), list3);
+				List<string> list4 = new List<string>();
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_1);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_2);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_3);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_4);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_5);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_6);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_7);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_8);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_9);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_10);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_11);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_12);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_13);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_14);
+				list4.Add(I2.Loc.ScriptLocalization.Story_John.dialog_15);
+				Dictionary<string, List<string>> dictionary4 = this.m_DialogsDict;
+				characterTypes = PlayerData.CharacterTypes.John;
+				dictionary4.Add(characterTypes.ToString(), list4);
+				List<string> list5 = new List<string>();
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_1);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_2);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_3);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_4);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_5);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_6);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_7);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_8);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_9);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_10);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_11);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_12);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_13);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_14);
+				list5.Add(I2.Loc.ScriptLocalization.Story_Juliett.dialog_15);
+				Dictionary<string, List<string>> dictionary5 = this.m_DialogsDict;
+				characterTypes = PlayerData.CharacterTypes.Juliett;
+				dictionary5.Add(characterTypes.ToString(), list5);
+				List<string> list6 = new List<string>();
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_1);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_2);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_3);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_4);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_5);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_6);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_7);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_8);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_9);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_10);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_11);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_12);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_13);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_14);
+				list6.Add(I2.Loc.ScriptLocalization.Story_Kate.dialog_15);
+				Dictionary<string, List<string>> dictionary6 = this.m_DialogsDict;
+				characterTypes = PlayerData.CharacterTypes.Kate;
+				dictionary6.Add(characterTypes.ToString(), list6);
+				List<string> list7 = new List<string>();
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_1);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_2);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_3);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_4);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_5);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_6);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_7);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_8);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_9);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_10);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_11);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_12);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_13);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_14);
+				list7.Add(I2.Loc.ScriptLocalization.Story_Mark.dialog_15);
+				Dictionary<string, List<string>> dictionary7 = this.m_DialogsDict;
+				characterTypes = PlayerData.CharacterTypes.Mark;
+				dictionary7.Add(characterTypes.ToString(), list7);
+				List<string> list8 = new List<string>();
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_1);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_2);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_3);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_4);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_5);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_6);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_7);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_8);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_9);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_10);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_11);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_12);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_13);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_14);
+				list8.Add(I2.Loc.ScriptLocalization.Story_Richard.dialog_15);
+				this.m_DialogsDict.Add(PlayerData.CharacterTypes.Richard.ToString(), list8);
+			}
+			return this.m_DialogsDict;
+		}
+	}
+
+	private void Awake()
+	{
+		// Subscribed in Awake and removed in OnDestroy, so a destroyed manager stops receiving
+		// events.
+		ApplicationEvents.OnStoryEvent += HandleStoryEvent;
+		ApplicationEvents.OnGamePause += HandlePause;
+	}
+
+	private void Start()
+	{
+		this.mobileDialogPanel.SetActive(false);
+	}
+
+	private void OnDestroy()
+	{
+		ApplicationEvents.OnStoryEvent -= HandleStoryEvent;
+		ApplicationEvents.OnGamePause -= HandlePause;
+		// Stops typing so no coroutine touches UI objects that are being destroyed.
+		base.StopAllCoroutines();
+	}
+
+	/// <summary>
+	/// Stops the typing routine and drops only the line at the head of the queue; the rest of the
+	/// queue stays and is not typed until the next PrintDialog starts a new routine.
+	/// </summary>
+	public void ForceCloseDialog()
+	{
+		// The string must match the name used in StartCoroutine, or the running routine keeps
+		// typing.
+		base.StopCoroutine("PrintDialogRoutine");
+		if (this.sentence.Count > 0)
+		{
+			this.sentence.RemoveAt(0);
+		}
+		if (this.queueAvatar.Count > 0)
+		{
+			this.queueAvatar.RemoveAt(0);
+		}
+		this.mobileDialogMesh.text = string.Empty;
+		this.mobileDialogPanel.SetActive(false);
+		// Cleared so that the next PrintDialog starts a fresh routine.
+		this.printRoutineRunning = false;
+	}
+
+	/// <summary>
+	/// Only the listed events produce dialog. Achievements are unlocked before the line is queued,
+	/// so they are granted even if the dialog is later closed.
+	/// </summary>
+	private void HandleStoryEvent(StoryEvent.Type storyEvent)
+	{
+		switch (storyEvent)
+		{
+		case StoryEvent.Type.MarkEnter:
+			GameServicesManager.Instance.UnlockAchievement(GameServicesManager.AchievementsID.engineerIsIn);
+			PrintDialog(I2.Loc.ScriptLocalization.Events.markEnter, AvatarType.Mark);
+			break;
+		case StoryEvent.Type.RichardEnter:
+			GameServicesManager.Instance.UnlockAchievement(GameServicesManager.AchievementsID.unexpectedVisit);
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardEnter, AvatarType.Richard);
+			break;
+		case StoryEvent.Type.AiTalk1:
+			GameServicesManager.Instance.UnlockAchievement(GameServicesManager.AchievementsID.firstContact);
+			PrintDialog(I2.Loc.ScriptLocalization.Events.ai_1, AvatarType.AI);
+			break;
+		case StoryEvent.Type.AiTalk2:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.ai_2, AvatarType.AI);
+			break;
+		case StoryEvent.Type.AiTalk3:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.ai_3, AvatarType.AI);
+			break;
+		case StoryEvent.Type.AiTalk4:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.ai_4, AvatarType.AI);
+			break;
+		case StoryEvent.Type.AiTalk5:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.ai_5, AvatarType.AI);
+			break;
+		case StoryEvent.Type.AiTalk6:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.ai_6, AvatarType.AI);
+			break;
+		case StoryEvent.Type.RichardTalk1:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_1, AvatarType.RichardRadio);
+			break;
+		case StoryEvent.Type.RichardTalk2:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_2, AvatarType.RichardRadio);
+			break;
+		case StoryEvent.Type.RichardTalk3:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_3, AvatarType.RichardRadio);
+			break;
+		case StoryEvent.Type.RichardTalk4:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_4, AvatarType.RichardRadio);
+			break;
+		case StoryEvent.Type.RichardTalk5:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_5, AvatarType.RichardRadio);
+			break;
+		case StoryEvent.Type.RichardTalk6:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_6, AvatarType.RichardRadio);
+			break;
+		case StoryEvent.Type.RichardTalk7:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_7, AvatarType.RichardRadio);
+			break;
+		case StoryEvent.Type.RichardTalk8:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_8, AvatarType.RichardRadio);
+			break;
+		case StoryEvent.Type.RichardTalk9:
+			PrintDialog(I2.Loc.ScriptLocalization.Events.richardTalk_9, AvatarType.RichardRadio);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// Plays at most one story line per call, and only after day 0. It uses the first eligible
+	/// survivor in DialogIndex order whose current line is not empty.
+	/// </summary>
+	[ContextMenu("Play Story Dialog")]
+	public void PlayNextStoryDialog()
+	{
+		// The count is taken from one snapshot, but StoryPlayers is read again for each index
+		// below; if a player's filter result changes in between, the index can point past the end
+		// of the new list.
+		int count = this.StoryPlayers.Count;
+		if (GameManager.Day > 0 && count > 0)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				// An empty localized line is skipped by advancing that player's DialogIndex
+				// without showing anything. The next player in order is then tried in the same
+				// call.
+				if (string.IsNullOrEmpty(this.DialogsDict[this.StoryPlayers[i].type.ToString()].ElementAt(this.StoryPlayers[i].DialogIndex)))
+				{
+					this.StoryPlayers[i].DialogIndex++;
+				}
+				else
+				{
+					// Miner is the fallback avatar for any character type not listed below.
+					AvatarType avatarType = AvatarType.Miner;
+					switch (this.StoryPlayers[i].type)
+					{
+					case PlayerData.CharacterTypes.Anna:
+						avatarType = AvatarType.Anna;
+						break;
+					case PlayerData.CharacterTypes.Desmond:
+						avatarType = AvatarType.Desmond;
+						break;
+					case PlayerData.CharacterTypes.Jacob:
+						avatarType = AvatarType.Jacob;
+						break;
+					case PlayerData.CharacterTypes.John:
+						avatarType = AvatarType.John;
+						break;
+					case PlayerData.CharacterTypes.Juliett:
+						avatarType = AvatarType.Juliett;
+						break;
+					case PlayerData.CharacterTypes.Kate:
+						avatarType = AvatarType.Kate;
+						break;
+					case PlayerData.CharacterTypes.Mark:
+						avatarType = AvatarType.Mark;
+						break;
+					case PlayerData.CharacterTypes.Richard:
+						avatarType = AvatarType.Richard;
+						break;
+					}
+					// ElementAt throws if DialogIndex is 15 or more, because each character has
+					// exactly 15 lines, indices 0 to 14.
+					this.PrintDialog(this.DialogsDict[this.StoryPlayers[i].type.ToString()].ElementAt(this.StoryPlayers[i].DialogIndex), avatarType);
+					// The index is advanced only after the line is queued, and the loop stops so
+					// only one survivor speaks per call.
+					this.StoryPlayers[i].DialogIndex++;
+					break;
+				}
+			}
+		}
+	}
+
+	private void SetAvatar(AvatarType type)
+	{
+		switch (type)
+		{
+		case AvatarType.Miner:
+			this.mobileAvatar.sprite = this.avatarMiner;
+			break;
+		case AvatarType.AI:
+			this.mobileAvatar.sprite = this.avatarAI;
+			break;
+		case AvatarType.Anna:
+			this.mobileAvatar.sprite = this.avatarAnna;
+			break;
+		case AvatarType.Desmond:
+			this.mobileAvatar.sprite = this.avatarDesmond;
+			break;
+		case AvatarType.Jacob:
+			this.mobileAvatar.sprite = this.avatarJacob;
+			break;
+		case AvatarType.John:
+			this.mobileAvatar.sprite = this.avatarJohn;
+			break;
+		case AvatarType.Juliett:
+			this.mobileAvatar.sprite = this.avatarJuliett;
+			break;
+		case AvatarType.Kate:
+			this.mobileAvatar.sprite = this.avatarKate;
+			break;
+		case AvatarType.Mark:
+			this.mobileAvatar.sprite = this.avatarMark;
+			break;
+		case AvatarType.Richard:
+			this.mobileAvatar.sprite = this.avatarRichard;
+			break;
+		case AvatarType.RichardRadio:
+			this.mobileAvatar.sprite = this.avatarRichardRadio;
+			break;
+		}
+	}
+
+	public void PrintDialog(string key, AvatarType avatarType)
+	{
+		this.mobileDialogPanel.SetActive(true);
+		this.sentence.Add(key);
+		this.queueAvatar.Add(avatarType);
+		// Only one typing routine runs at a time; later lines wait in the queue and are typed in
+		// the order they were added.
+		if (!printRoutineRunning)
+		{
+			// Started by name so ForceCloseDialog can stop it with StopCoroutine by the same
+			// string; a routine started by IEnumerator would not be stopped that way.
+			base.StartCoroutine("PrintDialogRoutine");
+		}
+	}
+
+	private IEnumerator PrintDialogRoutine()
+	{
+		// Set inside the coroutine, so PrintDialog calls made in the same frame before it first
+		// runs can each start their own routine.
+		this.printRoutineRunning = true;
+		while (this.sentence.Count > 0)
+		{
+			if (this.queueAvatar.Count > 0)
+			{
+				this.SetAvatar(this.queueAvatar[0]);
+			}
+			this.sb = new StringBuilder();
+			this.mobileDialogMesh.text = string.Empty;
+			// Waits one frame with the text cleared before typing, so the new avatar and an empty
+			// box are shown before the first character appears.
+			yield return new WaitForEndOfFrame();
+			// ForceCloseDialog can empty the queue while this routine is suspended at the yield
+			// above, so the queue is checked again before indexing it.
+			if (this.sentence != null && this.sentence.Count > 0)
+			{
+				for (int i = 0; i < this.sentence[0].Length; i++)
+				{
+					this.sb.Append(this.sentence[0][i]);
+					this.mobileDialogMesh.text = this.sb.ToString();
+					yield return new WaitForSeconds(0.02f);
+					// Pause is checked after every character, so typing freezes mid-line while the
+					// game is paused and resumes from the same character.
+					while (pause)
+					{
+						yield return new WaitForSeconds(0.2f);
+					}
+				}
+			}
+			// After typing, the line stays on screen for 0.03 s per character while unpaused, so a
+			// 100-character line holds for about 3 s; pauses add to this.
+			for (int i = 0; i < this.sentence[0].Length; i++)
+			{
+				while (pause)
+				{
+					yield return new WaitForSeconds(0.2f);
+				}
+				yield return new WaitForSeconds(0.03f);
+			}
+			// The text and avatar queues are removed from together; they stay aligned only while
+			// every caller adds to both and removes from both.
+			this.sentence.RemoveAt(0);
+			this.queueAvatar.RemoveAt(0);
+		}
+		this.mobileDialogMesh.text = string.Empty;
+		this.mobileDialogPanel.SetActive(false);
+		this.printRoutineRunning = false;
+	}
+
+	private void HandlePause(bool pause)
+	{
+		this.pause = pause;
+	}
+}

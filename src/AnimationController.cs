@@ -228,7 +228,7 @@ public class AnimationController : MonoBehaviour
         SetAnim("unload", false);
     }
 
-    public void PlayWorkTerminal(bool? faceLeft)
+    public void PlayWorkTerminal(bool? faceLeft = null)
     {
         if (faceLeft != null)
         {

@@ -63,7 +63,7 @@ public class ExitGameView : MonoBehaviour
 
     private void ChangeVisibility(ViewList.ViewType view)
     {
-        if (view == ViewList.ViewType.MainMenu && GameManager.GameSpeed == 0f)
+        if (view == ViewList.ViewType.None && GameManager.GameSpeed == 0f)
         {
             GameUiView.Instance.PauseGame();
         }

@@ -235,7 +235,7 @@ public class GameUiView : MonoBehaviour
 
         switch (GameManager.WeatherStation.CurrentWeatherState)
         {
-            case GameManager.WeatherState.Sunny:
+            case Weather.WeatherState.Sunny:
                 temperatureImage.sprite = temperatureSunny;
                 break;
             // Any state other than Sunny shows the snowy icon.

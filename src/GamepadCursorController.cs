@@ -20,8 +20,8 @@ public class GamepadCursorController : MonoBehaviour {
     [SerializeField]
     private GamepadSettings Settings;
 
-    public static Action OnMouseActivated = () => { };
-    public static Action OnGamepadActivated = () => { };
+    public static Action OnMouseActivated = () => ApplicationEvents.OnMouseInputActivated();
+    public static Action OnGamepadActivated = () => ApplicationEvents.OnGamepadInputActivated();
 
     public static bool MouseInput {
         get { return s_MouseInput; }

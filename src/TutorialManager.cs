@@ -414,7 +414,7 @@ public class TutorialManager : MonoBehaviour
                     }
                     break;
                 }
-            case NotificationManager.Type.NoEnergy:
+            case NotificationManager.Type.NoPower:
                 {
                     if (show)
                     {

@@ -237,7 +237,7 @@ public class WeatherStationWorldSpaceCanvas : ASelectableCanvas, ISelectableSpri
             {
                 icon.sprite = GameUiView.Instance.temperatureDeath;
             }
-            else if( weatherStation.Forecast[ day ].type[0] != WeatherForecast.WeatherType.CLEAR )
+            else if( weatherStation.Forecast[ day ].type[0] != Weather.WeatherState.Sunny )
             {
                 icon.sprite = GameUiView.Instance.temperatureSnowy;
             }

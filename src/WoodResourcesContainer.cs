@@ -401,14 +401,14 @@ public class WoodResourcesContainer : MonoBehaviour, IDamageable
         burnWoodRoutineStarted = true;
         float startTime = GameManager.GameTime;
         float minutesAdded = TimeSettings.MinutesOnOneWood;
-        // Easier difficulties make one wood last longer: Medium 12% and Low 25% over the base;
+        // Easier difficulties make one wood last longer: Medium 12% and Easy 25% over the base;
         // other levels use the base.
         switch (SaveManager.Instance.SaveData.gameData.difficulty)
         {
             case Difficulty.Level.Medium:
                 minutesAdded = TimeSettings.MinutesOnOneWood * 1.12f;
                 break;
-            case Difficulty.Level.Low:
+            case Difficulty.Level.Easy:
                 minutesAdded = TimeSettings.MinutesOnOneWood * 1.25f;
                 break;
         }

@@ -1,0 +1,17 @@
+// Stand-in for Lean.Touch.LeanGesture (touch plug-in not available here): the pinch scale of a gesture.
+using System.Collections.Generic;
+
+namespace Lean.Touch {
+    /// <summary>
+    /// Gesture values computed from fingers.
+    /// </summary>
+    public static class LeanGesture {
+        /// <summary>
+        /// The pinch scale of the fingers since the last frame; 1 means no change. Fingers carry no
+        /// positions here and there is no mouse wheel to read, so it is always 1.
+        /// </summary>
+        public static float GetPinchScale(List<LeanFinger> fingers, float wheelSensitivity = 0f) {
+            return 1f;
+        }
+    }
+}

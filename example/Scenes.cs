@@ -10,7 +10,7 @@
 //              GameUi/CharactersPanel/Container/Anna .. Richard (jump to a colonist)
 //              GameUi/ExitGameView/Continue | Shop | Help | SaveAndMenu | BackToMenu | Close
 //              GameUi/HelpView/Switch | Close,  GameUi/TutorialPopup/Close
-//              GameUi/BuyResourcesPopup/VideoAd | Purchase | Close,  GameUi/KillPopup/Yes | No
+//              GameUi/BuyResourcesPopup/VideoAd | Purchase | Close,  GameUi/KillPopup/Yes | No,  GameUi/RevivePopup/Yes | No
 //   GameOver, GameOverSurvival, Outro:  GameOverUi/BackToMenu, OutroUi/BackToMenu
 using System;
 using System.Collections.Generic;
@@ -386,6 +386,12 @@ public static partial class Scenes
         Set(killPopup, "titleMesh", Text("Title", kill));
         Label("Label", Button("Yes", kill, killPopup.OnClickYes).transform, "Menu/yes");
         Label("Label", Button("No", kill, killPopup.OnClickNo).transform, "Menu/no");
+
+        var revive = Canvas("RevivePopup", ui);
+        var revivePopup = revive.gameObject.AddComponent<RevivePopup>();
+        Set(revivePopup, "titleMesh", Text("Title", revive));
+        Label("Label", Button("Yes", revive, revivePopup.OnClickYes).transform, "Menu/yes");
+        Label("Label", Button("No", revive, revivePopup.OnClickNo).transform, "Menu/no");
     }
 
     /// <summary>The tutorial: its manager, and the popup with one page a step and a close button.</summary>

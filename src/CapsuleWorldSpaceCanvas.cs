@@ -106,7 +106,7 @@ public class CapsuleWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISe
         }
         else
         {
-            actionProgress.fillAmount = 0f;
+            currentResourcsProgress.fillAmount = 0f;
             buttonSection.SetActive(true);
         }
 

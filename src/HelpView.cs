@@ -30,10 +30,8 @@ public class HelpView : MonoBehaviour
         // Resets to its anchors, whatever position it was left at in the scene.
         gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         
-        // destroy unused images
+        // destroy the unused image: pc and xBox are shown by ChangeVisibility and SwitchScreen
         Destroy(playStation);
-        Destroy(pc);
-        Destroy(xBox);
     }
 
     public void SwitchScreen()

@@ -17,6 +17,7 @@ public class LifeLevelController : MonoBehaviour
     }
 
     private bool pause = false;
+    private bool feelsBad;
 
     private void Awake()
     {
@@ -59,10 +60,13 @@ public class LifeLevelController : MonoBehaviour
                 // recovers toward 0, at the same rate either way.
                 if (Player.RestLevel <= 0.5f || Player.EatLevel <= 0.5f)
                 {
+                    // Falling to the bad level is told once, and so is the recovery below.
+                    if (!feelsBad) ApplicationEvents.OnFeelBad(Player, feelsBad = true);
                     Player.SymmetryLevel = Mathf.MoveTowards(Player.SymmetryLevel, 1f, GamePlayerSettings.GetSymmetrySpeed * Time.deltaTime * GameManager.GameSpeed * GameManager.FastForwardSpeed);
                 }
                 else
                 {
+                    if (feelsBad) ApplicationEvents.OnFeelBad(Player, feelsBad = false);
                     Player.SymmetryLevel = Mathf.MoveTowards(Player.SymmetryLevel, 0f, GamePlayerSettings.GetSymmetrySpeed * Time.deltaTime * GameManager.GameSpeed * GameManager.FastForwardSpeed);
                 }
             }

@@ -6,7 +6,8 @@ using System;
 [Serializable]
 public class ModuleData {
 
-    public bool isBroken;
+    // The ship starts broken: repairing its modules is the story's way out.
+    public bool isBroken = true;
     public bool isRepairing;
     public float repairStartTime;
     public float repairEndTime;

@@ -127,8 +127,7 @@ public class MonolithGame : MonoBehaviour
     {
         if (pause)
         {
-            // Pauses the scanner light only if it is active. Resuming checks the opposite
-            // condition.
+            // Pauses the scanner light only if it is active; resuming checks the same condition.
             if (lightActive)
             {
                 scannerLightAnim.speed = 0;
@@ -146,7 +145,7 @@ public class MonolithGame : MonoBehaviour
         }
         else
         {
-            if (!lightActive)
+            if (lightActive)
             {
                 scannerLightAnim.speed = 1;
             }

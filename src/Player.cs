@@ -1412,6 +1412,10 @@ public class Player : MonoBehaviour {
         // Needs to be cleared before SetAction(Wait), since it refreshes the game-over check and
         // the characters panel.
         isDead = false;
+        // The need loops end at death, so they start again.
+        GetComponent<EatLevelController>().StartCoroutine("DecreaseEatLevelRoutine");
+        GetComponent<LifeLevelController>().StartCoroutine("DecreaseLifeLevelRoutine");
+        GetComponent<TemperatureLevelController>().StartCoroutine("DecreaseTemperatureLevelRoutine");
         // Revival costs 0.2 in each skill; the setters stop at 0, so a skill of 0.1 drops to 0,
         // not -0.1.
         BatterySkill -= 0.2f;

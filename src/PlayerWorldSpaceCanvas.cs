@@ -28,7 +28,7 @@ public class PlayerWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISel
     [SerializeField] GameObject[] workButton, learnButton;
     [SerializeField] RectTransform[] workButtonPosition;
 
-    const int REVIVE_COST = 5;
+    public const int REVIVE_COST = 5;
 
     #region Images
     [SerializeField, Space(10)] Image eatProgress, restProgress, learnWoodProgress, learnFoodProgress, learnElectroProgress, learnBatteryProgress, workWoodProgress, workFoodProgress, workElectroProgress, workBatteryProgress;

@@ -112,7 +112,7 @@ public class PowerplantWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, 
             {
                 // Moves the trigger forward in z while hovered. Unlike the player popup, it keeps
                 // the trigger's x and y.
-                mouseTrigger.localPosition = new Vector3(mouseTrigger.localPosition.x, mouseTrigger.localPosition.y, 0.1f);
+                mouseTrigger.localPosition = new Vector3(mouseTrigger.localPosition.x, mouseTrigger.localPosition.y, -0.1f);
                 HintPanel.Instance.SetNewHintText(hintLanguageKey);
                 // The instance ID lets hint listeners tell this popup's hover from others.
                 ApplicationEvents.OnHintHover.Invoke(true, GetInstanceID());

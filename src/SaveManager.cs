@@ -24,6 +24,9 @@ public class SaveManager : MonoBehaviour {
     };
     /// <summary>Where the starting crew stands in the shelter (x); every other one faces left.</summary>
     static readonly float[] s_StartingPosX = { -6f, -2f, 2f, 6f };
+    static readonly Player.Action[] s_StartingActions = {
+        Player.Action.WorkWood, Player.Action.WorkFood, Player.Action.WorkElectro, Player.Action.WorkWood
+    };
 
     // Public fields like the engine's serializer; enums are written as numbers.
     static readonly JsonSerializerOptions s_JsonOptions = new JsonSerializerOptions { IncludeFields = true };
@@ -83,7 +86,7 @@ public class SaveManager : MonoBehaviour {
         m_saveData.gameData.gameTime = TimeSettings.GameStartHour * 60f;
 
         for (int i = 0; i < s_StartingCrew.Length; i++) {
-            m_saveData.players.Add(s_StartingCrew[i].ToString(), new PlayerData(s_StartingCrew[i], s_StartingPosX[i], GamePlayerSettings.BasePlayerPosY, i % 2 == 1, Player.Action.Wait));
+            m_saveData.players.Add(s_StartingCrew[i].ToString(), new PlayerData(s_StartingCrew[i], s_StartingPosX[i], GamePlayerSettings.BasePlayerPosY, i % 2 == 1, s_StartingActions[i]));
         }
     }
 

@@ -338,6 +338,8 @@ public class WoodResourcesContainer : MonoBehaviour, IDamageable
                 isRepairing = false;
                 // Clearing the broken flag restarts burning if wood remains.
                 IsBroken = false;
+                // Reset to 0 is below the break threshold, so it does not re-break.
+                SymmetryLevel = 0;
                 ApplicationEvents.OnWorldSpaceCanvasUpdate.Invoke();
                 AudioManager.Instance.SetPositionAndPlay(AudioManager.Instance.game_repairDone, gameObject.transform.position);
                 GameServicesManager.Instance.UnlockAchievement(GameServicesManager.AchievementsID.handyman);

@@ -27,6 +27,8 @@ namespace UnityEngine {
         private static string s_pendingLoad;
         private static bool s_loading;
         private static int s_hold;
+        private static readonly List<Component> s_stepped = new List<Component>();
+        private static readonly Dictionary<Type, bool> s_isStepped = new Dictionary<Type, bool>();
         private static List<MonoBehaviour> s_behaviours;
         private static int s_behavioursVersion;
 
@@ -52,7 +54,6 @@ namespace UnityEngine {
             s_inFrame = true;
             try {
                 Time.Advance(deltaTime);
-                var sw = System.Diagnostics.Stopwatch.StartNew();
                 foreach (MonoBehaviour b in Behaviours()) {
                     if (b.m_live && !b.m_started && !b.m_destroyed) {
                         b.m_started = true;
@@ -61,31 +62,25 @@ namespace UnityEngine {
                         }
                     }
                 }
-                Lap(ref sw);
-                Triggers.Step(ActiveComponents().OfType<BoxCollider2D>().Where(c => c.enabled).ToList());
-                Lap(ref sw);
+                s_stepped.RemoveAll(c => c.m_destroyed);
+                Triggers.Step(s_stepped.OfType<BoxCollider2D>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList());
                 foreach (MonoBehaviour b in Behaviours()) {
                     if (b.m_live && b.m_started) {
                         Send(b, Message.Update);
                     }
                 }
-                Lap(ref sw);
                 Coroutines.Step(false);
-                Lap(ref sw);
-                foreach (Component c in ActiveComponents()) {
-                    if (!c.m_destroyed && (!(c is Behaviour be) || be.enabled)) {
+                foreach (Component c in s_stepped.ToArray()) {
+                    if (!c.m_destroyed && (!(c is Behaviour be) || be.enabled) && c.gameObject.activeInHierarchy) {
                         c.EngineStep(deltaTime);
                     }
                 }
-                Lap(ref sw);
                 foreach (MonoBehaviour b in Behaviours()) {
                     if (b.m_live && b.m_started) {
                         Send(b, Message.LateUpdate);
                     }
                 }
-                Lap(ref sw);
                 Coroutines.Step(true);
-                Lap(ref sw);
                 FlushDestroys();
             } finally {
                 s_inFrame = false;
@@ -93,9 +88,6 @@ namespace UnityEngine {
             RunPendingLoads();
             FlushDestroys();
         }
-
-        internal static long[] s_laps = new long[10]; static int s_lapIndex; public static long s_find;
-        static void Lap(ref System.Diagnostics.Stopwatch sw) { s_laps[s_lapIndex++ % 7] += sw.ElapsedTicks; sw.Restart(); if (Time.frameCount % 18000 == 0 && s_lapIndex % 7 == 0) Console.Error.WriteLine(string.Join(",", s_laps) + " find=" + s_find); }
 
         /// <summary>Drops every object (no callbacks), time, input, errors and pending loads; keeps the registered scenes.</summary>
         public static void Reset() {
@@ -106,6 +98,7 @@ namespace UnityEngine {
                 }
             }
             s_objects.Clear();
+            s_stepped.Clear();
             s_version++;
             s_pendingDestroy.Clear();
             s_pendingLoad = null;
@@ -142,11 +135,21 @@ namespace UnityEngine {
             GameObject previous = Component.s_constructingOwner;
             Component.s_constructingOwner = owner;
             s_version++;
+            Component component;
             try {
-                return (Component)Activator.CreateInstance(type, true);
+                component = (Component)Activator.CreateInstance(type, true);
             } finally {
                 Component.s_constructingOwner = previous;
             }
+            if (!s_isStepped.TryGetValue(type, out bool stepped)) {
+                stepped = typeof(BoxCollider2D).IsAssignableFrom(type)
+                    || type.GetMethod("EngineStep", BindingFlags.Instance | BindingFlags.NonPublic).DeclaringType != typeof(Component);
+                s_isStepped[type] = stepped;
+            }
+            if (stepped) {
+                s_stepped.Add(component);
+            }
+            return component;
         }
 
         // ---- messages ----
@@ -217,30 +220,6 @@ namespace UnityEngine {
             s_behaviours = list.OrderBy(b => ExecutionOrder(b.GetType())).ToList();
             s_behavioursVersion = s_version;
             return s_behaviours;
-        }
-
-        /// <summary>The components of the active objects, walking down from the active roots.</summary>
-        internal static List<Component> ActiveComponents() {
-            List<Component> list = new List<Component>();
-            List<GameObject> stack = new List<GameObject>();
-            for (int i = s_objects.Count - 1; i >= 0; i--) {
-                if (s_objects[i].transform.m_parent == null) {
-                    stack.Add(s_objects[i]);
-                }
-            }
-            while (stack.Count > 0) {
-                GameObject go = stack[stack.Count - 1];
-                stack.RemoveAt(stack.Count - 1);
-                if (!go.m_activeSelf || go.m_destroyed) {
-                    continue;
-                }
-                list.AddRange(go.m_components);
-                List<Transform> children = go.transform.m_children;
-                for (int i = children.Count - 1; i >= 0; i--) {
-                    stack.Add(children[i].gameObject);
-                }
-            }
-            return list;
         }
 
         private static List<GameObject> Subtree(GameObject root) {
@@ -379,7 +358,6 @@ namespace UnityEngine {
 
         /// <summary>The components (or GameObjects) of type on active objects; callers must not change the scene while enumerating.</summary>
         internal static IEnumerable<Object> FindObjects(Type type) {
-            s_find++;
             bool objects = type.IsAssignableFrom(typeof(GameObject));
             for (int i = 0; i < s_objects.Count; i++) {
                 GameObject go = s_objects[i];

@@ -16,19 +16,10 @@ namespace UnityEngine {
 
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
 
-        internal bool Overlaps(BoxCollider2D other) {
-            GetBox(out float ax, out float ay, out float aw, out float ah);
-            other.GetBox(out float bx, out float by, out float bw, out float bh);
-            return System.Math.Abs(ax - bx) < (aw + bw) / 2f && System.Math.Abs(ay - by) < (ah + bh) / 2f;
-        }
-
-        private void GetBox(out float x, out float y, out float width, out float height) {
-            Vector3 p = transform.position;
-            Vector3 s = transform.lossyScale;
-            x = p.x + offset.x * s.x;
-            y = p.y + offset.y * s.y;
-            width = System.Math.Abs(size.x * s.x);
-            height = System.Math.Abs(size.y * s.y);
+        /// <summary>The world box: center x, y and width, height.</summary>
+        internal Rect WorldBox() {
+            transform.GetWorld(out Vector3 p, out Vector3 s);
+            return new Rect(p.x + offset.x * s.x, p.y + offset.y * s.y, System.Math.Abs(size.x * s.x), System.Math.Abs(size.y * s.y));
         }
     }
 
@@ -79,10 +70,13 @@ namespace UnityEngine {
 
         internal static void Step(List<BoxCollider2D> colliders) {
             Dictionary<(int, int), (BoxCollider2D, BoxCollider2D)> now = new Dictionary<(int, int), (BoxCollider2D, BoxCollider2D)>();
+            Rect[] boxes = colliders.Select(c => c.WorldBox()).ToArray();
             for (int i = 0; i < colliders.Count; i++) {
                 for (int j = i + 1; j < colliders.Count; j++) {
                     BoxCollider2D a = colliders[i], b = colliders[j];
-                    if (!ReferenceEquals(a.gameObject, b.gameObject) && a.Overlaps(b)) {
+                    Rect ra = boxes[i], rb = boxes[j];
+                    bool overlap = System.Math.Abs(ra.x - rb.x) < (ra.width + rb.width) / 2f && System.Math.Abs(ra.y - rb.y) < (ra.height + rb.height) / 2f;
+                    if (overlap && !ReferenceEquals(a.gameObject, b.gameObject)) {
                         int ia = a.GetInstanceID(), ib = b.GetInstanceID();
                         now[ia < ib ? (ia, ib) : (ib, ia)] = (a, b);
                     }

@@ -43,32 +43,36 @@ namespace UnityEngine {
         /// <summary>World scale: the product of the local scales up the hierarchy.</summary>
         public Vector3 lossyScale {
             get {
-                if (m_parent == null) {
-                    return m_localScale;
-                }
-                Vector3 p = m_parent.lossyScale;
-                return new Vector3(p.x * m_localScale.x, p.y * m_localScale.y, p.z * m_localScale.z);
+                GetWorld(out Vector3 position, out Vector3 scale);
+                return scale;
             }
         }
 
         public Vector3 position {
             get {
-                if (m_parent == null) {
-                    return m_localPosition;
-                }
-                Vector3 p = m_parent.position;
-                Vector3 s = m_parent.lossyScale;
-                return new Vector3(p.x + s.x * m_localPosition.x, p.y + s.y * m_localPosition.y, p.z + s.z * m_localPosition.z);
+                GetWorld(out Vector3 position, out Vector3 scale);
+                return position;
             }
             set {
                 if (m_parent == null) {
                     m_localPosition = value;
                     return;
                 }
-                Vector3 p = m_parent.position;
-                Vector3 s = m_parent.lossyScale;
+                m_parent.GetWorld(out Vector3 p, out Vector3 s);
                 m_localPosition = new Vector3(Div(value.x - p.x, s.x), Div(value.y - p.y, s.y), Div(value.z - p.z, s.z));
             }
+        }
+
+        /// <summary>World position and scale in one walk up the hierarchy.</summary>
+        internal void GetWorld(out Vector3 position, out Vector3 scale) {
+            if (m_parent == null) {
+                position = m_localPosition;
+                scale = m_localScale;
+                return;
+            }
+            m_parent.GetWorld(out Vector3 p, out Vector3 s);
+            position = new Vector3(p.x + s.x * m_localPosition.x, p.y + s.y * m_localPosition.y, p.z + s.z * m_localPosition.z);
+            scale = new Vector3(s.x * m_localScale.x, s.y * m_localScale.y, s.z * m_localScale.z);
         }
 
         private static float Div(float a, float b) {

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Base of the tests: each test gets its own data folder and a fresh engine with the example's
+/// scenes, and starts its game from the main menu through Host, as a user would.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    readonly DirectoryInfo data = Directory.CreateTempSubdirectory();
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", data.FullName);
+        EngineHost.Reset();
+        Scenes.Register();
+        Host.Load("MainMenu");
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+        data.Delete(true);
+    }
+
+    /// <summary>Marks every tutorial step as seen, so no tutorial page pauses the game.</summary>
+    protected static void SkipTutorial()
+    {
+        TutorialManager.LearnNavigation = TutorialManager.LearnResources = TutorialManager.LearnCharacter = true;
+        TutorialManager.LearnColdOutside = TutorialManager.LearnColdInside = TutorialManager.LearnBadCondition = true;
+        TutorialManager.LearnPowerplantBroken = TutorialManager.LearnObjectBroken = TutorialManager.LearnUpgrade = true;
+    }
+
+    /// <summary>A new survival run from the main menu.</summary>
+    protected static void StartSurvival()
+    {
+        Assert.True(Host.Click("MenuUi/MainPanel/Survival"));
+    }
+
+    /// <summary>
+    /// A new story game of that difficulty from the main menu. Story mode sits behind the purchase
+    /// check, so the test buys it with its own call to the billing stand-in.
+    /// </summary>
+    protected static void StartStory(string difficulty = "Medium")
+    {
+        IAPManager.Instance.storyPurchased = true;
+        Assert.True(Host.Click("MenuUi/MainPanel/Story"));
+        Assert.True(Host.Click("MenuUi/MenuNewGameView/" + difficulty));
+    }
+
+    /// <summary>The colonist of that name in the running scene.</summary>
+    protected static Player Colonist(string name)
+    {
+        return SceneKit.Find("Player_" + name).GetComponent<Player>();
+    }
+}

@@ -55,6 +55,9 @@ namespace UnityEngine {
 
         /// <summary>Activates or deactivates the object; OnEnable/OnDisable follow.</summary>
         public void SetActive(bool value) {
+            if (m_destroyed) {
+                throw new MissingReferenceException("The GameObject '" + name + "' has been destroyed but you are still trying to access it.");
+            }
             if (m_activeSelf == value) {
                 return;
             }

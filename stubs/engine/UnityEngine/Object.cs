@@ -98,4 +98,12 @@ namespace UnityEngine {
     /// </summary>
     public class ScriptableObject : Object {
     }
+
+    /// <summary>
+    /// Thrown when a destroyed object is used as if it were still there.
+    /// </summary>
+    public class MissingReferenceException : Exception {
+        public MissingReferenceException(string message) : base(message) {
+        }
+    }
 }

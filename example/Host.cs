@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
+using Lean.Touch;
 using Rewired;
 using TMPro;
 using UnityEngine;
@@ -10,8 +11,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The host's part of the game loop: loads a scene, runs frames of a fixed step and delivers what a
-/// user does (pointer clicks and hovers, gamepad buttons). Program and the tests drive the game
-/// through it. A refused action is reported on the console and returns false.
+/// user does (pointer clicks, hovers and drags, pinches, gamepad buttons). Program and the tests
+/// drive the game through it. A refused action is reported on the console and returns false.
 /// </summary>
 public static class Host
 {
@@ -63,6 +64,31 @@ public static class Host
         ReInput.SetButton(action, true);
         Frame();
         ReInput.SetButton(action, false);
+        Frame();
+    }
+
+    /// <summary>
+    /// Presses the pointer at from (screen pixels), moves it to to over that many frames and lets
+    /// go, then runs a frame; from equal to to with no frames is a tap.
+    /// </summary>
+    public static void Drag(Vector3 from, Vector3 to, int frames = 10)
+    {
+        Input.SetMousePosition(from);
+        Input.SetMouseButton(0, true);
+        Frame();
+        for (int i = 1; i <= frames; i++)
+        {
+            Input.SetMousePosition(Vector3.Lerp(from, to, i / (float)frames));
+            Frame();
+        }
+        Input.SetMouseButton(0, false);
+        Frame();
+    }
+
+    /// <summary>Two fingers pinch by scale (below 1 closer, above 1 apart), then a frame runs.</summary>
+    public static void Pinch(float scale)
+    {
+        LeanTouch.Pinch(scale);
         Frame();
     }
 

@@ -4,12 +4,13 @@ using UnityEngine;
 
 /// <summary>
 /// The start: registers the scenes, loads "MainMenu", runs frames and reads commands from standard
-/// input, one a line (click PATH, hover PATH on|off, press ACTION, wait SECONDS, screen, quit).
+/// input, one a line (click PATH, hover PATH on|off, drag X1 Y1 X2 Y2, pinch SCALE, press ACTION,
+/// wait SECONDS, screen, quit).
 /// It stops at the end of input or when the game quits. --quiet silences Debug.Log.
 /// </summary>
 public static class Program
 {
-    const string Usage = "commands: click PATH | hover PATH on|off | press ACTION | wait SECONDS | screen | quit";
+    const string Usage = "commands: click PATH | hover PATH on|off | drag X1 Y1 X2 Y2 | pinch SCALE | press ACTION | wait SECONDS | screen | quit";
 
     public static int Main(string[] args)
     {
@@ -59,6 +60,21 @@ public static class Program
                 if (argument.Length > 0)
                 {
                     Host.Press(argument);
+                    return true;
+                }
+                break;
+            case "drag":
+                var v = Array.ConvertAll(argument.Split(' ', StringSplitOptions.RemoveEmptyEntries), a => float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : float.NaN);
+                if (v.Length == 4 && Array.TrueForAll(v, f => !float.IsNaN(f)))
+                {
+                    Host.Drag(new Vector3(v[0], v[1], 0), new Vector3(v[2], v[3], 0), v[0] == v[2] && v[1] == v[3] ? 0 : 10);
+                    return true;
+                }
+                break;
+            case "pinch":
+                if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float scale) && scale > 0)
+                {
+                    Host.Pinch(scale);
                     return true;
                 }
                 break;

@@ -207,15 +207,15 @@ public static class SceneKit
         {
             return Obj(name, owner.transform).transform;
         }
-        if (typeof(Component).IsAssignableFrom(type))
-        {
-            return Obj(name, owner.transform).AddComponent(type);
-        }
         if (type == typeof(AudioSource))
         {
             var source = Obj(name, owner.transform).AddComponent<AudioSource>();
             source.clip = new AudioClip(name, 1f);
             return source;
+        }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            return Obj(name, owner.transform).AddComponent(type);
         }
         if (type == typeof(AudioClip))
         {

@@ -56,6 +56,7 @@ public static partial class Scenes
             Set(m, "repairElectroCost", 10);
             Set(m, "targetPosY", 3f);
             Fill(Set(m, "moduleObject", body));
+            module.AddComponent<DestroyOnSurvival>(); // the ship is the story's way out: no module in survival
             var canvas = Obj<Canvas>("Canvas", body.transform, 0, 2f).transform;
             World.ButtonTo("Repair", canvas, m.Repair);
         }
@@ -96,16 +97,6 @@ public static partial class Scenes
         World.Popup<FurnaceWorldSpaceCanvas>(furnace.transform, "Description/furnace", c => c.HandleButtonPress);
         World.Entity(furnace, GameplayEntity.EntityType.SelectableOnlyWhenBroken);
 
-        var fridge = Obj("Fridge", null, -9f, y);
-        World.Node("Dump", fridge.transform, 0, 0, Node.Type.FoodDump);
-        World.Node("Take", fridge.transform, 1.5f, 0, Node.Type.FoodRecive, false);
-        var food = fridge.AddComponent<FoodResourcesContainer>();
-        World.Levels(food);
-        Fill(Set(food, "bloodImage", Obj<Animator>("Blood", fridge.transform).gameObject));
-        World.Glitch(fridge.transform);
-        World.Popup<FoodWorldSpaceCanvas>(fridge.transform, "Description/fridge", c => c.HandleButtonPress);
-        World.Entity(fridge, GameplayEntity.EntityType.AllwaysSelectable);
-
         var lab = Obj("LabTerminal", null, -4f, y);
         World.Node("Node", lab.transform, 0, 0, Node.Type.LabTerminal);
         Fill(Set(lab.AddComponent<LabTerminal>(), "repairElectroCost", 4));
@@ -139,6 +130,7 @@ public static partial class Scenes
             var h = heater.AddComponent<Heater>();
             Set(h, "heaterIndex", i);
             Fill(Set(h, "repairElectroCost", 3));
+            h.m_heatLevelInSection = 1f; // warm until its Start loads the save, so no cold warning at load
             World.Glitch(heater.transform);
             var canvas = World.Popup<HeaterWorldSpaceCanvas>(heater.transform, "Description/heater", c => c.HandleButtonPress);
             Set(canvas, "heater", h);
@@ -190,6 +182,17 @@ public static partial class Scenes
         World.Glitch(plant.transform);
         World.Popup<PowerplantWorldSpaceCanvas>(plant.transform, "Description/powerplant", c => c.HandleButtonPress);
         World.Entity(plant, GameplayEntity.EntityType.SelectableOnlyWhenBroken);
+
+        // The fridge starts after the power plant has reported power, so it does not start spoiling at load.
+        var fridge = Obj("Fridge", null, -9f, y);
+        World.Node("Dump", fridge.transform, 0, 0, Node.Type.FoodDump);
+        World.Node("Take", fridge.transform, 1.5f, 0, Node.Type.FoodRecive, false);
+        var food = fridge.AddComponent<FoodResourcesContainer>();
+        World.Levels(food);
+        Fill(Set(food, "bloodImage", Obj<Animator>("Blood", fridge.transform).gameObject));
+        World.Glitch(fridge.transform);
+        World.Popup<FoodWorldSpaceCanvas>(fridge.transform, "Description/fridge", c => c.HandleButtonPress);
+        World.Entity(fridge, GameplayEntity.EntityType.AllwaysSelectable);
 
         // Weather station and the monolith that rises beside it.
         var station = Obj("WeatherStation", null, 48f, y);

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using I2.Loc;
+using Lean.Touch;
 using MagneticScrollView;
 using Rewired.Integration.UnityUI;
 using TMPro;
@@ -170,12 +171,17 @@ public static partial class Scenes
     static void BuildGameScene()
     {
         BuildKept();
+        // The HUD's canvas with the tutorial, and the notifications, come before the world: their
+        // Start (normal speed, the popup hidden, the list cleared) must not undo a tutorial step or
+        // a notification that a loaded world raises in its own Start.
+        var ui = Canvas("GameUi");
+        BuildTutorial(ui);
+        Obj<NotificationManager>("NotificationManager");
         BuildWorld();
         BuildEventSystem();
         BuildCamera();
         BuildScenery();
 
-        Obj<NotificationManager>("NotificationManager");
         Fill(Obj<ObjectLightNoPowerSynchro>("ObjectLightNoPowerSynchro"));
         Fill(Obj<GamepadSupport>("GamepadSupport"));
         Fill(Obj<GamepadCursorController>("GamepadCursorController"));
@@ -183,7 +189,7 @@ public static partial class Scenes
         // The cold-shelter warning hangs over the shelter.
         var heaters = Object.FindObjectsOfType<Heater>();
         var cold = Obj<Animator>("ColdShelterNotification", null, heaters.Average(h => h.transform.position.x));
-        var coldCanvas = Canvas("Canvas", cold.transform);
+        var coldCanvas = Canvas("Canvas", cold.transform, false); // shown by the warning
         Label("Text", coldCanvas, "Notifications/coldShelter");
         Set(cold.gameObject.AddComponent<ColdShelterNotification>(), "childrenCanvas", coldCanvas.gameObject);
         Set(cold.GetComponent<ColdShelterNotification>(), "Anim", cold);
@@ -192,7 +198,6 @@ public static partial class Scenes
         var prefabs = Obj("Prefabs", null, 0, 0, false);
         var fpsPrefab = Obj<FPSDisplay>("FPSDisplay", prefabs.transform).gameObject;
 
-        var ui = Canvas("GameUi");
         BuildHud(ui);
         BuildContainerButtons(ui);
         BuildCharactersPanel(ui);
@@ -229,6 +234,7 @@ public static partial class Scenes
         move.rightZoomOutMin = move.rightZoomOutMax = move.rightZoomInMin = move.rightZoomInMax = maxX;
         Set(move, "freeMoveCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
         rig.gameObject.AddComponent<GameCamera>();
+        Obj<LeanTouch>("LeanTouch");
     }
 
     /// <summary>Background layers, clouds, weather effects and the red monitors.</summary>
@@ -335,7 +341,7 @@ public static partial class Scenes
         Set(panel, "charactersContainer", container.gameObject);
     }
 
-    /// <summary>Hint line, dialog, tutorial, day banner, pause menu, help and the two popups.</summary>
+    /// <summary>Hint line, dialog, day banner, pause menu, help and the two popups.</summary>
     static void BuildGameViews(Transform ui)
     {
         var hint = Ui<HintPanel>("HintPanel", ui);
@@ -349,8 +355,6 @@ public static partial class Scenes
         Set(dialog, "mobileAvatar", Ui<Image>("Avatar", panel));
         Set(dialog, "mobileDialogMesh", Text("Text", panel));
         Fill(dialog);
-
-        BuildTutorial(ui);
 
         var day = Ui<SurvivalNotification>("SurvivalNotification", ui);
         Set(day, "dayMesh", Text("Day", Canvas("Banner", day.transform, false)));

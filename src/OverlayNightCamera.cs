@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Dark overlay in front of the game view: faded in at night and out by day, at the pace of the
 /// weather station's light (TimeSettings.LerpDuration scaled by ChangeDayNightSpeed and the game
-/// speed).
+/// speed). It switches that light (WeatherStationLight) with it.
 /// </summary>
 public class OverlayNightCamera : MonoBehaviour {
 
@@ -37,6 +37,8 @@ public class OverlayNightCamera : MonoBehaviour {
         if (instantChange) {
             SetAlpha(m_TargetAlpha);
         }
+        // The weather station's night glow follows the same switch.
+        WeatherStationLight.Instance.SetSpriteVisibility(isNight, instantChange);
     }
 
     void SetAlpha(float alpha) {

@@ -1048,6 +1048,10 @@ public class Player : MonoBehaviour {
                 }
             }
         }
+        // The last lerp step stops just short of the load, so its last whole unit is taken here.
+        if ((int)woodCount != (int)end) {
+            TargetNode.tree.ResourcesCount -= 1;
+        }
         woodCount = end;
 
         //ending work animation
@@ -1167,6 +1171,10 @@ public class Player : MonoBehaviour {
                     TargetNode.wastes.ResourcesCount -= 1;
                 }
             }
+        }
+        // The last lerp step stops just short of the load, so its last whole unit is taken here.
+        if ((int)electroCount != (int)end) {
+            TargetNode.wastes.ResourcesCount -= 1;
         }
         electroCount = end;
 

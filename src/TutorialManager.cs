@@ -653,6 +653,7 @@ public class TutorialManager : MonoBehaviour
                 break;
 
             case Step.ObjectBroken:
+                tutorialPopup.magneticScroll.viewport = view;
                 LearnObjectBroken = true;
                 vpNavi.gameObject.SetActive(false);
                 vpReso.gameObject.SetActive(false);

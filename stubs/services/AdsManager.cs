@@ -4,22 +4,17 @@ using UnityEngine;
 
 /// <summary>
 /// Rewarded ads. No ad network answers here, so no ad is loaded unless a test sets
-/// rewardedAdLoaded; showing a loaded ad then counts as watched: it is used up, the next ad is
-/// allowed after a cooldown on the real clock (kept in PlayerPrefs), and
+/// rewardedAdLoaded; showing a loaded ad then counts as watched: it is used up and
 /// ApplicationEvents.OnVideoAdRewardPlayer rewards the player. Made on first use and kept across
 /// scenes.
 /// </summary>
 public class AdsManager : MonoBehaviour {
 
     /// <summary>
-    /// PlayerPrefs key of the time (GetDatetime units) from which the next rewarded ad is allowed.
+    /// PlayerPrefs key of the time (GetDatetime units) from which the next rewarded ad is allowed;
+    /// nothing here writes it.
     /// </summary>
     public const string REWARDED_ADS_TIME_PREF = "rewardedAdsTime";
-
-    /// <summary>
-    /// Seconds between two rewarded ads.
-    /// </summary>
-    const int RewardedAdsCooldown = 300;
 
     static AdsManager s_Instance;
 
@@ -70,8 +65,6 @@ public class AdsManager : MonoBehaviour {
         }
 
         rewardedAdLoaded = false;
-        PlayerPrefs.SetInt(REWARDED_ADS_TIME_PREF, GetDatetime() + RewardedAdsCooldown);
-        PlayerPrefs.Save();
         Debug.Log("Rewarded ad watched");
         ApplicationEvents.OnVideoAdRewardPlayer();
     }

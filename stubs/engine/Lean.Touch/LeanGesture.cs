@@ -7,11 +7,11 @@ namespace Lean.Touch {
     /// </summary>
     public static class LeanGesture {
         /// <summary>
-        /// The pinch scale of the fingers since the last frame; 1 means no change. Fingers carry no
-        /// positions here and there is no mouse wheel to read, so it is always 1.
+        /// The pinch scale of the fingers since the last frame; 1 means no change. Only the host's
+        /// pinch puts two fingers down; there is no mouse wheel to read.
         /// </summary>
         public static float GetPinchScale(List<LeanFinger> fingers, float wheelSensitivity = 0f) {
-            return 1f;
+            return fingers.Count >= 2 ? LeanTouch.PinchScale : 1f;
         }
     }
 }

@@ -8,9 +8,9 @@ namespace Rewired {
     /// GetButtonDown is true during that frame, and GetAxisPrev gives the value before it.
     /// </summary>
     public class Player {
-        /// <summary>The controllers of the player: no joystick is attached.</summary>
+        /// <summary>The controllers of the player: the host's gamepad.</summary>
         public sealed class ControllerHelper {
-            private readonly List<Joystick> m_Joysticks = new List<Joystick>();
+            internal readonly List<Joystick> m_Joysticks = new List<Joystick>();
 
             public int joystickCount {
                 get { return m_Joysticks.Count; }
@@ -36,7 +36,12 @@ namespace Rewired {
         private readonly Dictionary<string, ButtonState> m_Buttons = new Dictionary<string, ButtonState>();
         private readonly Dictionary<string, AxisState> m_Axes = new Dictionary<string, AxisState>();
 
+        /// <summary>The frames from which the host's last button and axis changes count.</summary>
+        internal int buttonChangeFrame = -1;
+        internal int axisChangeFrame = -1;
+
         internal Player() {
+            m_Controllers.m_Joysticks.Add(new Joystick { player = this });
         }
 
         public ControllerHelper controllers {
@@ -82,6 +87,9 @@ namespace Rewired {
             if (down && !state.down) {
                 state.downFrame = Time.frameCount + 1;
             }
+            if (down != state.down) {
+                buttonChangeFrame = Time.frameCount + 1;
+            }
             state.down = down;
         }
 
@@ -96,12 +104,14 @@ namespace Rewired {
                 state.previous = state.value;
                 state.changeFrame = Time.frameCount + 1;
             }
+            axisChangeFrame = Time.frameCount + 1;
             state.value = value;
         }
 
         internal void Clear() {
             m_Buttons.Clear();
             m_Axes.Clear();
+            buttonChangeFrame = axisChangeFrame = -1;
         }
     }
 }

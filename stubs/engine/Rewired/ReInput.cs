@@ -3,8 +3,8 @@ using UnityEngine;
 
 namespace Rewired {
     /// <summary>
-    /// Entry point of the input system. It is always ready and has a single player; no controller
-    /// is attached, so the host drives the actions with SetButton and SetAxis.
+    /// Entry point of the input system. It is always ready and has a single player with one
+    /// gamepad, whose actions the host drives with SetButton and SetAxis.
     /// </summary>
     public static class ReInput {
         /// <summary>Gives the players.</summary>

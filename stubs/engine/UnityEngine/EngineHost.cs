@@ -89,8 +89,27 @@ namespace UnityEngine {
             FlushDestroys();
         }
 
-        /// <summary>Drops every object (no callbacks), time, input, errors and pending loads; keeps the registered scenes.</summary>
+        /// <summary>
+        /// Drops every object, time, input, errors and pending loads; keeps the registered scenes. As
+        /// when the engine quits, OnDisable then OnDestroy run first, so handlers on static events and
+        /// entries in static lists are removed.
+        /// </summary>
         public static void Reset() {
+            foreach (GameObject go in s_objects.ToArray()) {
+                foreach (MonoBehaviour b in go.m_components.OfType<MonoBehaviour>().ToArray()) {
+                    if (b.m_live) {
+                        b.m_live = false;
+                        Send(b, Message.OnDisable);
+                    }
+                }
+            }
+            foreach (GameObject go in s_objects.ToArray()) {
+                foreach (MonoBehaviour b in go.m_components.OfType<MonoBehaviour>().ToArray()) {
+                    if (b.m_awoken && !b.m_destroyed) {
+                        Send(b, Message.OnDestroy);
+                    }
+                }
+            }
             foreach (GameObject go in s_objects) {
                 go.m_destroyed = true;
                 foreach (Component c in go.m_components) {
@@ -110,6 +129,7 @@ namespace UnityEngine {
             Triggers.Clear();
             Time.Reset();
             Input.Reset();
+            Rewired.ReInput.Clear();
             PlayerPrefs.Forget();
             Application.QuitRequested = false;
             Errors.Clear();

@@ -1,0 +1,332 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using static GameServicesManager;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Issue 8: the shelter's devices break and are repaired, upgraded and kept running. Breaks come
+/// from BreakManager's dice, so the tests break a device directly as it does; the rest goes
+/// through the example's scenes as a user would. Survival runs on Medium.
+/// </summary>
+public class DeviceTests : GameTest
+{
+    const float Start = 8 * 60f;
+
+    public DeviceTests()
+    {
+        SkipTutorial();
+    }
+
+    static void Until(float minute)
+    {
+        while (GameManager.GameTime < minute)
+        {
+            Host.Frame();
+        }
+    }
+
+    static void Fast() => Host.Click("GameUi/TopBar/FastForwardButton");
+    static bool Shown(string path) => SceneKit.Find(path).activeInHierarchy;
+    static bool Has(AchievementsID id) => GameServicesManager.Instance.unlockedAchievements.Contains(id);
+    static bool Plays(string path, string state) => SceneKit.Find(path).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+    static TextMeshProUGUI Cost(string device) => SceneKit.Find(device + "/Selector/Canvas/actionCostMesh").GetComponent<TextMeshProUGUI>();
+
+    /// <summary>Opens the device's popup (the camera zoomed in), shows the cost, presses the action.</summary>
+    static void Act(string device)
+    {
+        Assert.True(Host.Click(device + "/Selector"));
+        Assert.True(Host.Hover(device + "/Selector/Canvas/Buttons/Action", true));
+        Host.Wait(1.1f);
+        Assert.True(Host.Click(device + "/Selector/Canvas/Buttons/Action"));
+    }
+
+    static void Order(string name, string action)
+    {
+        string alive = "Player_" + name + "/Selector/Canvas/Alive/";
+        Assert.True(Host.Click("GameUi/CharactersPanel/Container/" + name));
+        Assert.True(Host.Click("Player_" + name + "/Selector"));
+        if (action.StartsWith("Work"))
+        {
+            Assert.True(Host.Hover(alive + "Work", true));
+            action = "WorkSection/" + action;
+        }
+        Assert.True(Host.Click(alive + action));
+    }
+
+    static void SaveAndContinue()
+    {
+        Assert.True(Host.Click("GameUi/TopBar/MenuButton"));
+        Assert.True(Host.Click("GameUi/ExitGameView/SaveAndMenu"));
+        Host.Wait(2f);
+        Assert.True(Host.Click("MenuUi/MainPanel/Survival"));
+        Host.Wait(0.5f);
+        Fast();
+    }
+
+    [Fact]
+    public void FurnaceBurnsOneWoodAPeriodAndItsBreakLeavesTheShelterCold()
+    {
+        StartSurvival();
+        Fast();
+        var wood = GameManager.WoodContainer;
+        Assert.True(Has(AchievementsID.firestarter) && Plays("Furnace", "fire"));
+        Assert.False(Shown("ColdShelterNotification/Canvas")); // warm at load
+        Until(Start + TimeSettings.MinutesOnOneWood + 1);
+        Assert.Equal(10, wood.ResourcesCount); // Medium: one wood lasts 12% longer
+        Until(Start + TimeSettings.MinutesOnOneWood * 1.12f + 1);
+        Assert.Equal(9, wood.ResourcesCount);
+
+        wood.IsBroken = true;
+        Host.Frame();
+        Assert.True(Plays("Furnace", "furnaceBroken"));
+        Until(GameManager.GameTime + 430); // on day 1 the sections cool over ten hours
+        Host.Wait(1.6f);
+        Assert.True(GameManager.AvarageShelterHeat < 0.45f);
+        Assert.True(Shown("ColdShelterNotification/Canvas"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BrokenHeaterCoolsItsSectionUntilItsRepairEnds()
+    {
+        StartSurvival();
+        Fast();
+        var heaters = GameManager.Heaters.OrderBy(h => h.name).ToArray();
+        heaters[1].IsBroken = true;
+        Host.Wait(5f);
+        Assert.True(heaters[1].HeatLevelInSection < 1f);
+        Assert.Equal(1f, heaters[0].HeatLevelInSection);
+
+        Assert.True(Host.Click("GameUi/ContainerButtons/Wood")); // zooms in
+        Act("Heater_1");
+        Assert.Equal(2, GameManager.ElectroContainer.ResourcesCount);
+        Until(GameManager.GameTime + TimeSettings.RepairFactor * heaters[1].repairElectroCost + 1);
+        Assert.False(heaters[1].IsBroken);
+        float cooled = heaters[1].HeatLevelInSection;
+        Host.Wait(2f);
+        Assert.True(heaters[1].HeatLevelInSection > cooled);
+        Assert.True(Has(AchievementsID.handyman));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void FridgeSpoilsOnlyWhileBroken()
+    {
+        StartSurvival();
+        Fast();
+        Order("John", "Wait"); // the only food worker: now nothing adds food
+        var fridge = GameManager.FoodContainer;
+        Until(Start + TimeSettings.SpoilOneFoodEveryMinute + 2);
+        Assert.Equal(10, fridge.ResourcesCount);
+
+        fridge.IsBroken = true;
+        Until(GameManager.GameTime + TimeSettings.SpoilOneFoodEveryMinute + 2);
+        Assert.Equal(9, fridge.ResourcesCount);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void LabWorkStopsAndPlantsHideWhileTheTerminalIsBroken()
+    {
+        StartSurvival();
+        Fast();
+        var john = Colonist("John");
+        while (john.foodCount == 0)
+        {
+            Host.Frame(); // at the terminal, growing food
+        }
+        GameManager.LabTerminal.IsBroken = true;
+        Host.Frame();
+        float food = john.foodCount;
+        Host.Wait(3f);
+        Assert.Equal(food, john.foodCount);
+        Assert.True(Plays("Plants", "hidePlants"));
+
+        Assert.True(Host.Click("GameUi/ContainerButtons/Food"));
+        Act("LabTerminal");
+        Until(GameManager.GameTime + TimeSettings.RepairFactor * 4 + 2);
+        Assert.False(GameManager.LabTerminal.IsBroken);
+        Host.Wait(1f);
+        Assert.True(john.foodCount > food);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ScrapPaysAnUpgradeAndTooLittleRefusesARepair()
+    {
+        StartSurvival();
+        Fast();
+        var electro = GameManager.ElectroContainer;
+        Assert.True(Host.Click("GameUi/ContainerButtons/Electro"));
+        Act("ElectroContainer"); // upgrade: 5 of its own 5
+        Assert.Equal(0, electro.ResourcesCount);
+
+        GameManager.LabTerminal.IsBroken = true;
+        Act("LabTerminal");
+        Assert.Equal("4", Cost("LabTerminal").text);
+        Assert.Equal(ColorSettings.ColorRed, Cost("LabTerminal").color);
+        Assert.True(AudioManager.Instance.ui_buttonWrong.isPlaying);
+        Assert.False(GameManager.LabTerminal.isRepairing);
+
+        Until(Start + TimeSettings.UpgradeFactor * 5 + 10);
+        Assert.Equal(1, electro.CurrentLevel);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void PowerplantBreaksOnItsCooldownCutsPowerAndItsBatteryWorkerRepairsIt()
+    {
+        StartSurvival();
+        Assert.Null(SceneKit.Find("Module_0")); // the ship's modules are the story's
+        Fast();
+        Order("John", "Rest");
+        Until(Start + 15);
+        var john = Colonist("John");
+        Assert.True(john.isHealing);
+
+        GameManager.GameTime = 3 * 1440 + 2 * 60; // past Medium's longest cooldown, at night (no quake)
+        Random.InitState(1);
+        Host.Wait(1.5f);
+        var plant = GameManager.Powerplant;
+        Assert.True(plant.IsBroken);
+        Assert.Equal(0, GameManager.BatteryContainer.ResourcesCount); // survival: unlocked, empty
+        Host.Wait(3f);
+        Assert.False(john.isHealing);
+        Assert.True(john.transform.position.x < 15f); // out of the capsule, back to work
+        Assert.True(SceneKit.Find("Powerplant/Curtain").transform.localPosition.y < 1f);
+
+        Colonist("Jacob").BatterySkill = 0.5f; // as if learned: his battery work is offered
+        Order("Jacob", "WorkBattery");
+        float broke = GameManager.GameTime;
+        while (plant.IsBroken && GameManager.GameTime < broke + 200)
+        {
+            Host.Frame();
+        }
+        Assert.False(plant.IsBroken);
+        Assert.Equal(5, GameManager.ElectroContainer.ResourcesCount);
+        Host.Wait(3f);
+        Assert.True(SceneKit.Find("Powerplant/Curtain").transform.localPosition.y > 1f);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BrokenCapsuleLowersUntilItsRepairThenHealsAgain()
+    {
+        StartSurvival();
+        Fast();
+        Order("John", "Rest");
+        Until(Start + 15);
+        var john = Colonist("John");
+        var capsule = SceneKit.Find("Capsule_0").GetComponent<Capsule>();
+        Assert.True(john.isHealing);
+
+        capsule.IsBroken = true;
+        Host.Wait(2f);
+        Assert.Equal(GamePlayerSettings.BasePlayerPosY, capsule.transform.position.y);
+        Assert.False(john.isHealing);
+        Act("Capsule_0");
+        Until(GameManager.GameTime + TimeSettings.RepairFactor * capsule.repairElectroCost + 2);
+        Host.Wait(2f);
+        Assert.False(capsule.IsBroken);
+        Assert.True(john.isHealing);
+        Assert.Equal(1, GameManager.ElectroContainer.ResourcesCount);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void RepairedModulesSlideAwayAndLightTheShipEnd()
+    {
+        StartStory("Easy");
+        Fast();
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(Host.Click("Module_" + i + "/Body/Canvas/Repair"));
+        }
+        Assert.Equal(0, GameManager.ElectroContainer.ResourcesCount);
+        Until(GameManager.GameTime + TimeSettings.RepairFactor * 10 + 2);
+        Host.Wait(8f);
+        Assert.All(GameManager.Modules, m => Assert.False(m.IsBroken));
+        Assert.False(Shown("Module_2/Body"));
+        var end = Object.FindObjectOfType<ModuleEnd>();
+        Assert.Same(SceneKit.Get(end, "moduleEndGreen"), end.GetComponent<SpriteRenderer>().sprite);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void RepairFromThePopupIsPaidTimedAndKeptOverASave()
+    {
+        StartSurvival();
+        var fridge = GameManager.FoodContainer;
+        fridge.IsBroken = true;
+        Assert.True(Host.Click("Fridge/Selector"));
+        Assert.False(Shown("Fridge/Selector/Canvas")); // zoomed out: no popup
+
+        Assert.True(Host.Click("GameUi/ContainerButtons/Wood"));
+        Act("Fridge");
+        Assert.Equal("2", Cost("Fridge").text);
+        Assert.Equal(ColorSettings.ColorWhite, Cost("Fridge").color);
+        Assert.True(fridge.isRepairing);
+        Assert.Equal(3, GameManager.ElectroContainer.ResourcesCount);
+        float end = GameManager.GameTime + TimeSettings.RepairFactor * 2;
+
+        SaveAndContinue();
+        fridge = GameManager.FoodContainer;
+        Assert.True(fridge.isRepairing && fridge.IsBroken);
+        Until(end - 1);
+        Assert.True(fridge.IsBroken);
+        Until(end + 1);
+        Host.Frame();
+        Assert.False(fridge.IsBroken);
+        Assert.True(Has(AchievementsID.handyman));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BreakManagerBreaksAtMostFiveAndNeverThePowerplant()
+    {
+        StartSurvival();
+        GameManager.GameTime = 1440 + 2 * 60; // day 1
+        for (int i = 0; i < 300; i++)
+        {
+            BreakManager.Instance.BreakRandom(true);
+        }
+        var broken = InterfaceHelper.FindObjects<IDamageable>(false).Where(d => d.IsBroken).ToList();
+        Assert.Equal(5, broken.Count);
+        Assert.DoesNotContain(GameManager.Powerplant, broken);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void GlitchedColonistByTheLabPushesItToBreak()
+    {
+        StartSurvival();
+        Fast();
+        Host.Wait(1f);
+        var john = Colonist("John"); // at the lab terminal
+        john.RestLevel = 0.4f; // feeling bad holds his symmetry at 1
+        john.SymmetryLevel = 1f;
+        GameManager.LabTerminal.SymmetryLevel = 0.995f;
+        Host.Wait(10f);
+        Assert.True(GameManager.LabTerminal.IsBroken);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TreesAndWasteHeapsKeepTheirStockOverASave()
+    {
+        StartSurvival();
+        Fast();
+        Until(Start + 150);
+        var before = Stocks();
+        Assert.Contains(before, s => s < 30);
+        SaveAndContinue();
+        Assert.Equal(before, Stocks());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    static int[] Stocks() =>
+        Object.FindObjectsOfType<Tree>().OrderBy(t => t.name).Select(t => t.ResourcesCount)
+            .Concat(Object.FindObjectsOfType<Wastes>().OrderBy(w => w.name).Select(w => w.ResourcesCount)).ToArray();
+}

@@ -35,16 +35,6 @@ public class ColonistTests : GameTest
         Assert.True(Host.Click(alive + order));
     }
 
-    /// <summary>Runs frames until done (at most seconds); true if it came.</summary>
-    static bool Until(Func<bool> done, float seconds = 60f)
-    {
-        for (int i = 0; i < seconds / Host.Step && !done(); i++)
-        {
-            Host.Frame();
-        }
-        return done();
-    }
-
     /// <summary>Runs frames while the condition holds and sums what count gained (its losses, e.g. burning, left out).</summary>
     static int Gained(Func<int> count, Func<bool> condition)
     {

@@ -16,6 +16,7 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", data.FullName);
         EngineHost.Reset();
         Scenes.Register();
+        TutorialSeen(false);
         Host.Load("MainMenu");
     }
 
@@ -29,9 +30,15 @@ public abstract class GameTest : IDisposable
     /// <summary>Marks every tutorial step as seen, so no tutorial page pauses the game.</summary>
     protected static void SkipTutorial()
     {
-        TutorialManager.LearnNavigation = TutorialManager.LearnResources = TutorialManager.LearnCharacter = true;
-        TutorialManager.LearnColdOutside = TutorialManager.LearnColdInside = TutorialManager.LearnBadCondition = true;
-        TutorialManager.LearnPowerplantBroken = TutorialManager.LearnObjectBroken = TutorialManager.LearnUpgrade = true;
+        TutorialSeen(true);
+    }
+
+    /// <summary>The tutorial remembers its steps in statics too, so each test sets them all.</summary>
+    static void TutorialSeen(bool seen)
+    {
+        TutorialManager.LearnNavigation = TutorialManager.LearnResources = TutorialManager.LearnCharacter = seen;
+        TutorialManager.LearnColdOutside = TutorialManager.LearnColdInside = TutorialManager.LearnBadCondition = seen;
+        TutorialManager.LearnPowerplantBroken = TutorialManager.LearnObjectBroken = TutorialManager.LearnUpgrade = seen;
     }
 
     /// <summary>A new survival run from the main menu.</summary>
@@ -49,6 +56,16 @@ public abstract class GameTest : IDisposable
         IAPManager.Instance.storyPurchased = true;
         Assert.True(Host.Click("MenuUi/MainPanel/Story"));
         Assert.True(Host.Click("MenuUi/MenuNewGameView/" + difficulty));
+    }
+
+    /// <summary>Runs frames until done holds (true) or that many seconds passed (false).</summary>
+    protected static bool Until(Func<bool> done, float seconds = 60f)
+    {
+        for (float s = 0; s < seconds && !done(); s += Host.Step)
+        {
+            Host.Frame();
+        }
+        return done();
     }
 
     /// <summary>The colonist of that name in the running scene.</summary>

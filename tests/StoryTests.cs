@@ -43,17 +43,6 @@ public class StoryTests : GameTest
     static List<Weather> Days(float temp, params W[] parts) =>
         Enumerable.Range(0, 40).Select(i => new Weather(parts.Length == 3 ? (W[])parts.Clone() : new[] { parts[0], parts[0], parts[0] }, temp - i, i * 1440f)).ToList();
 
-    /// <summary>Runs frames until done holds (true) or that many seconds passed (false).</summary>
-    static bool Until(Func<bool> done, float seconds)
-    {
-        for (float s = 0; s < seconds; s += Host.Step)
-        {
-            if (done()) return true;
-            Host.Frame();
-        }
-        return done();
-    }
-
     static float Alpha(string path) => Find(path).GetComponent<SpriteRenderer>().color.a;
     static bool Active(string path) => Find(path).activeInHierarchy;
     static string Text(string path) => Find(path).GetComponent<TextMeshProUGUI>().text;

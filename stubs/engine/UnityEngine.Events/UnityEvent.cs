@@ -14,10 +14,6 @@ namespace UnityEngine.Events {
             m_listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call) {
-            m_listeners.Remove(call);
-        }
-
         public void Invoke() {
             foreach (UnityAction call in m_listeners.ToArray()) {
                 call();

@@ -15,42 +15,28 @@ namespace UnityEngine {
 
     /// <summary>Inspector header (marker only).</summary>
     public class HeaderAttribute : PropertyAttribute {
-        public readonly string header;
-
         public HeaderAttribute(string header) {
-            this.header = header;
         }
     }
 
     /// <summary>Inspector spacing (marker only).</summary>
     public sealed class SpaceAttribute : PropertyAttribute {
-        public readonly float height;
-
-        public SpaceAttribute() : this(8f) {
+        public SpaceAttribute() {
         }
 
         public SpaceAttribute(float height) {
-            this.height = height;
         }
     }
 
     /// <summary>Inspector slider range (marker only).</summary>
     public sealed class RangeAttribute : PropertyAttribute {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max) {
-            this.min = min;
-            this.max = max;
         }
     }
 
     /// <summary>Inspector tooltip (marker only).</summary>
     public class TooltipAttribute : PropertyAttribute {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip) {
-            this.tooltip = tooltip;
         }
     }
 
@@ -72,10 +58,7 @@ namespace UnityEngine {
     /// <summary>Editor context-menu entry (marker only).</summary>
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute {
-        public readonly string menuItem;
-
         public ContextMenu(string itemName) {
-            menuItem = itemName;
         }
     }
 

@@ -167,7 +167,7 @@ namespace UnityEngine {
         }
     }
 
-    /// <summary>Plays named states of a fixed 1 second length; normalizedTime runs on with speed. Triggers are recorded.</summary>
+    /// <summary>Plays named states of a fixed 1 second length; normalizedTime runs on with speed.</summary>
     public class Animator : Behaviour {
         private const float StateLength = 1f;
 
@@ -175,9 +175,6 @@ namespace UnityEngine {
         private float m_normalizedTime;
 
         public float speed { get; set; } = 1f;
-
-        /// <summary>The last trigger set (read back by the host; there is no controller to consume it).</summary>
-        public string lastTrigger { get; private set; }
 
         /// <summary>Plays the state from its start, or goes on if it is already the current state.</summary>
         public void Play(string stateName) {
@@ -193,7 +190,6 @@ namespace UnityEngine {
         }
 
         public void SetTrigger(string name) {
-            lastTrigger = name;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {

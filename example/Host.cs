@@ -95,7 +95,8 @@ public static class Host
     /// <summary>
     /// What is shown now: the scene, the views on screen (each active object with a Canvas: the HUD,
     /// views, popups, notifications, dialog, world-space popups) and every non-empty text of an
-    /// active object, one line each with its path (rich-text tags left out).
+    /// active object, one line each with its path (rich-text tags left out), then the GUI labels
+    /// drawn this frame.
     /// </summary>
     public static string Screen()
     {
@@ -109,6 +110,10 @@ public static class Host
         screen.AppendLine("scene: " + SceneManager.GetActiveScene().name);
         screen.AppendLine("shown: " + string.Join(", ", views));
         screen.Append(texts);
+        foreach (var label in GUI.Labels)
+        {
+            screen.AppendLine("  gui: " + label);
+        }
         return screen.ToString();
     }
 

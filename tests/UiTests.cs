@@ -315,7 +315,7 @@ public class UiTests : GameTest
         Assert.False(SceneKit.Find(Bar + "PauseButton/Hover").GetComponent<Image>().enabled);
 
         Click(Array.ConvertAll(new string[10], _ => "GameUi/FPSCounter"));
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<FPSDisplay>());
+        Assert.Contains("gui: ", Host.Screen()); // the frame time and fps
         Click(Array.ConvertAll(new string[5], _ => "GameUi/FPSCounter"));
         Assert.Null(UnityEngine.Object.FindObjectOfType<FPSDisplay>());
 

@@ -7,14 +7,14 @@ using System.Reflection;
 
 namespace UnityEngine {
 
-    /// <summary>The engine messages the stand-in sends (OnGUI and the editor-only ones are not sent).</summary>
+    /// <summary>The engine messages the stand-in sends (the editor-only ones are not sent).</summary>
     internal enum Message {
-        Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnTriggerEnter2D, OnTriggerExit2D
+        Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnTriggerEnter2D, OnTriggerExit2D
     }
 
     /// <summary>
     /// The host's handle on the engine: runs frames (Start, triggers, Update, coroutines, bodies,
-    /// animators, audio, LateUpdate, end-of-frame coroutines, deferred Destroy, pending scene load),
+    /// animators, audio, LateUpdate, OnGUI, end-of-frame coroutines, deferred Destroy, pending scene load),
     /// keeps the live objects and collects the exceptions thrown by engine messages.
     /// </summary>
     public static class EngineHost {
@@ -78,6 +78,12 @@ namespace UnityEngine {
                 foreach (MonoBehaviour b in Behaviours()) {
                     if (b.m_live && b.m_started) {
                         Send(b, Message.LateUpdate);
+                    }
+                }
+                GUI.Labels.Clear();
+                foreach (MonoBehaviour b in Behaviours()) {
+                    if (b.m_live && b.m_started) {
+                        Send(b, Message.OnGUI);
                     }
                 }
                 Coroutines.Step(true);

@@ -222,8 +222,12 @@ namespace UnityEngine {
     }
 
     /// <summary>Immediate-mode GUI (nothing is drawn).</summary>
+    /// <summary>Immediate-mode GUI: the labels drawn by this frame's OnGUI, for the host to show.</summary>
     public class GUI {
+        public static readonly List<string> Labels = new List<string>();
+
         public static void Label(Rect position, string text, GUIStyle style) {
+            Labels.Add(text);
         }
     }
 

@@ -7,8 +7,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Issue 8: the shelter's devices break and are repaired, upgraded and kept running. Breaks come
-/// from BreakManager's dice, so the tests break a device directly as it does; the rest goes
-/// through the example's scenes as a user would. Survival runs on Medium.
+/// from BreakManager's dice, so most tests break a device directly as it does (one seeded run
+/// rolls them); the rest goes through the example's scenes as a user would. Survival runs on Medium.
 /// </summary>
 public class DeviceTests : GameTest
 {
@@ -208,8 +208,27 @@ public class DeviceTests : GameTest
         Assert.Equal(5, GameManager.ElectroContainer.ResourcesCount);
         Host.Wait(3f);
         Assert.True(SceneKit.Find("Powerplant/Curtain").transform.localPosition.y > 1f);
+
+        var battery = GameManager.BatteryContainer;
+        Assert.True(Until(() => battery.ResourcesCount >= 3, 20)); // Jacob charges it while the plant works
+        Order("Jacob", "Wait");
+        GameManager.GameTime = plant.FixTime + 72 * 60; // past the next cooldown
+        Assert.True(Until(() => plant.IsBroken, 3));
+        Host.Frame();
+        Assert.All(Powered(), Assert.True); // the battery takes over
+        Host.Wait(0.4f);
+        Assert.InRange(battery.ResourcesCount, 0.1f, 2.6f);
+        Assert.All(Powered(), Assert.True);
+        Assert.True(Until(() => battery.ResourcesCount == 0, 3));
+        Assert.All(Powered(), Assert.False);
         Assert.Empty(EngineHost.Errors);
     }
+
+    /// <summary>Power as the capsules, fridge, lab terminal and weather station hold it.</summary>
+    static bool[] Powered() => Object.FindObjectsOfType<Capsule>().Select(c => c.gotPower)
+        .Append((bool)SceneKit.Get(GameManager.FoodContainer, "gotPower"))
+        .Append((bool)SceneKit.Get(GameManager.LabTerminal, "gotPower"))
+        .Append(GameManager.WeatherStation.GotPower).ToArray();
 
     [Fact]
     public void BrokenCapsuleLowersUntilItsRepairThenHealsAgain()
@@ -283,18 +302,52 @@ public class DeviceTests : GameTest
         Assert.Empty(EngineHost.Errors);
     }
 
-    [Fact]
-    public void BreakManagerBreaksAtMostFiveAndNeverThePowerplant()
+    /// <summary>
+    /// Moves the clock on an hour a second (at fast-forward BreakManager checks the hour each
+    /// second and rolls once per change) until done holds, checked every frame, or hours pass.
+    /// </summary>
+    static bool Hours(System.Func<bool> done, int hours)
     {
-        StartSurvival();
-        GameManager.GameTime = 1440 + 2 * 60; // day 1
-        for (int i = 0; i < 300; i++)
+        for (int f = 0; f < hours * 30 && !done(); f++)
         {
-            BreakManager.Instance.BreakRandom(true);
+            if (f % 30 == 0)
+            {
+                GameManager.GameTime += 60;
+            }
+            Host.Frame();
         }
-        var broken = InterfaceHelper.FindObjects<IDamageable>(false).Where(d => d.IsBroken).ToList();
-        Assert.Equal(5, broken.Count);
-        Assert.DoesNotContain(GameManager.Powerplant, broken);
+        return done();
+    }
+
+    [Fact]
+    public void HourlyRollsBreakUpToFiveAndDaytimeQuakesShakeAndRollDoubled()
+    {
+        Random.InitState(111); // a seeded run; its quake's roll breaks only at doubled odds
+        StartSurvival();
+        Fast();
+        var plant = GameManager.Powerplant; // breaks on its own cooldown, not by the roll
+        var devices = InterfaceHelper.FindObjects<IDamageable>(false).Where(d => d != (IDamageable)plant).ToList();
+        int Broken() => devices.Count(d => d.IsBroken);
+        var camera = (Camera)SceneKit.Get(GameCamera.Instance, "m_Camera");
+        GameManager.GameTime = 1440 + 60; // day 1, 01:00
+        Assert.True(Hours(() => Broken() > 0, 23));
+        Assert.Equal(1, GameManager.Day);
+
+        Assert.True(Hours(() => GameCamera.Instance.IsQuake, 48));
+        Assert.True(GameManager.Day >= 2 && GameManager.WeatherStation.IsDayHour());
+        Host.Frame();
+        Assert.NotEqual((Vector3)SceneKit.Get(GameCamera.Instance, "m_CameraLocalPosition"), camera.transform.localPosition);
+        int before;
+        do
+        {
+            before = Broken();
+            Host.Frame();
+        } while (GameCamera.Instance.IsQuake);
+        Assert.Equal(before + 1, Broken()); // the roll at the quake's end
+
+        Assert.True(Hours(() => Broken() >= 5, 80));
+        Hours(() => Broken() > 5, 40);
+        Assert.Equal(5, Broken());
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -313,6 +313,10 @@ public class StoryTests : GameTest
         Assert.True(Active("RedMonitors/Monitor_0"));
         Host.Wait(4.1f);
         Assert.False(Active("GameUi/SurvivalNotification/Banner"));
+        GameManager.GameTime = 1440 - 1; // a minute before the next day
+        Host.Wait(5);
+        Assert.True(Active("GameUi/SurvivalNotification/Banner"));
+        Assert.Equal("Cutscenes/oneDay 2", Text("GameUi/SurvivalNotification/Banner/Day"));
         Assert.Empty(EngineHost.Errors);
     }
 }

@@ -14,8 +14,8 @@ public class GameData {
     public float gameTime;
     public bool shipReady;
 
-    public WoodContainerData WoodContainer = new WoodContainerData();
-    public FoodContainerData FoodContainer = new FoodContainerData();
+    public ContainerData WoodContainer = new ContainerData();
+    public ContainerData FoodContainer = new ContainerData();
     public ElectroContainerData ElectroContainer = new ElectroContainerData();
     public BatteryContainerData BatteryContainer = new BatteryContainerData();
     public WeatherStationData WeatherStation = new WeatherStationData();

@@ -1,10 +1,11 @@
 using System;
 
 /// <summary>
-/// Saved state of the fridge.
+/// Saved state of a stock that breaks and is repaired and upgraded: the furnace's wood, or the
+/// fridge.
 /// </summary>
 [Serializable]
-public class FoodContainerData {
+public class ContainerData {
 
     public int currentLevel;
     public int resourcesCount = 10;

@@ -315,6 +315,9 @@ public class Player : MonoBehaviour {
 
     public Node previousNode;
 
+    /// <summary>Where the colonist goes on to from a powerplant entrance (set by Waypoints.JoinNode).</summary>
+    public Node nextNode;
+
     [HideInInspector] public Vector3 targetNodePos;
     public Vector3 playerPosition;
 
@@ -679,11 +682,11 @@ public class Player : MonoBehaviour {
                 animationController.PlayIdle();
 
                 // PowerplantEnter is a pass-through node: the colonist goes on to the node stored
-                // in nextNode, and that link is cleared so it is used only once.
+                // in its nextNode, and that link is cleared so it is used only once.
                 if (TargetNode != null && TargetNode.nodeType == Node.Type.PowerplantEnter) {
-                    TargetNode = TargetNode.nextNode;
+                    TargetNode = nextNode;
                     targetNodePos = TargetNode.NodePos;
-                    TargetNode.nextNode = null;
+                    nextNode = null;
                     return;
                 }
 

@@ -215,7 +215,7 @@ public class Waypoints : MonoBehaviour
     /// <summary>
     /// Leaves all queues first, then joins the queue for the given type. The returned node is the
     /// first stop: the nearest powerplant entrance when the worker must cross the powerplant
-    /// boundary, with the real target held in its nextNode.
+    /// boundary, with the real target held in the worker's nextNode.
     /// </summary>
     public Node JoinNode(Node.Type type, Player player)
     {
@@ -384,27 +384,26 @@ public class Waypoints : MonoBehaviour
             {
                 Node whatever = closetsNode;
                 closetsNode = GetPowerplantEnterNode(player);
-                // The entrance node is shared, so this overwrites the nextNode set by whichever
-                // worker used it last.
-                closetsNode.nextNode = whatever;
+                // The entrance node is shared, so the real target is kept by the worker.
+                player.nextNode = whatever;
             }
             else
             {
-                // Clears any chain left over from an earlier route through this node.
-                closetsNode.nextNode = null;
+                // Clears any chain left over from an earlier route through an entrance.
+                player.nextNode = null;
             }
         }
         else
         {
             if (IsInPowerplant(player))
             {
-                closetsNode.nextNode = null;
+                player.nextNode = null;
             }
             else
             {
                 Node whatever = closetsNode;
                 closetsNode = GetPowerplantEnterNode(player);
-                closetsNode.nextNode = whatever;
+                player.nextNode = whatever;
             }
         }
 

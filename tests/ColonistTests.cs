@@ -141,7 +141,7 @@ public class ColonistTests : GameTest
         kate.BatterySkill = 0.5f; // as if learned: the work button shows from 0.2
         Order("Kate", "WorkBattery");
         Assert.Equal("PowerplantEnter_Left", kate.TargetNode.name);
-        Assert.Equal("Terminal_0", kate.TargetNode.nextNode.name);
+        Assert.Equal("Terminal_0", kate.nextNode.name);
         Assert.True(Until(() => kate.doingAction));
         Assert.Equal("Terminal_0", kate.TargetNode.name);
         Assert.Equal(GamePlayerSettings.BasePlayerPosY + 4f, kate.transform.position.y, 2);
@@ -157,10 +157,15 @@ public class ColonistTests : GameTest
         Assert.True(GameManager.ElectroContainer.ResourcesCount >= electro);
         Assert.True(Until(() => !plant.IsBroken));
 
+        // A second walker to the same door keeps its own target when Kate leaves through it.
+        Player jacob = Colonist("Jacob");
+        jacob.BatterySkill = 0.5f;
+        Order("Jacob", "WorkBattery");
         Order("Kate", "WorkWood");
         Assert.Equal("PowerplantEnter_Left", kate.TargetNode.name);
-        Assert.Equal("Tree_7", Parent(kate.TargetNode.nextNode));
+        Assert.Equal("Tree_7", Parent(kate.nextNode));
         Assert.True(Until(() => Parent(kate.TargetNode) == "Tree_7" && kate.transform.position.y == GamePlayerSettings.BasePlayerPosY));
+        Assert.True(Until(() => jacob.doingAction && jacob.TargetNode.name == "Terminal_0"));
         Assert.Empty(EngineHost.Errors);
     }
 

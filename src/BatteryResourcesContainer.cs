@@ -164,7 +164,7 @@ public class BatteryResourcesContainer : MonoBehaviour {
 	/// Returns number of full hours that are in battery
 	/// </summary>
 	public int GetTimeLeftInHours() {
-		// Each unit lasts one game minute here, e.g. 150 units give 2 full hours.
+		// Each unit lasts one game minute, e.g. 150 units give 2 full hours.
 		return (int)(ResourcesCount / 60f);
 	}
 
@@ -272,8 +272,8 @@ public class BatteryResourcesContainer : MonoBehaviour {
 	private IEnumerator UseBatteryRoutine () {
 		while (useBattery) {
 			float startTime = GameManager.GameTime;
-			// One unit is drained per 4 game-time units, shortened by fast-forward.
-			float endTime = startTime + 4 / GameManager.FastForwardSpeed;
+			// One unit is drained per game minute at every speed.
+			float endTime = startTime + 1;
 			while (GameManager.GameTime < endTime)
 			{
 				yield return deleyFrame;

@@ -88,20 +88,20 @@ public class TemperatureLevelController : MonoBehaviour
             }
             else
             {
-                // One tick per game second; with fast forward at 2 the wait is 0.5 s, and the step
-                // size below is multiplied by the same speed to make up for it.
+                // One tick per game minute; with fast forward at 2 the wait is 0.5 s, so the step
+                // size below is the same at every speed.
                 yield return new WaitForSeconds(1f / GameManager.FastForwardSpeed);
 
                 if (myHeatZone.Count > 0)
                 {
                     // This trial step tells whether the shelter is warmer or colder than the
                     // worker; only the direction of the result is used.
-                    float temp = Mathf.MoveTowards(Player.BodyTemp, GameManager.AvarageShelterHeat, GamePlayerSettings.GetColdSpeed * Time.deltaTime * GameManager.GameSpeed * GameManager.FastForwardSpeed);
+                    float temp = Mathf.MoveTowards(Player.BodyTemp, GameManager.AvarageShelterHeat, GamePlayerSettings.GetColdSpeed * Time.deltaTime * GameManager.GameSpeed);
                     if (temp > Player.BodyTemp)
                     {
                         // Warming runs 50 times faster than cooling inside a shelter, so a cold
                         // worker recovers quickly.
-                        Player.BodyTemp = Mathf.MoveTowards(Player.BodyTemp, GameManager.AvarageShelterHeat, GamePlayerSettings.GetColdSpeed * 50f * Time.deltaTime * GameManager.GameSpeed * GameManager.FastForwardSpeed);
+                        Player.BodyTemp = Mathf.MoveTowards(Player.BodyTemp, GameManager.AvarageShelterHeat, GamePlayerSettings.GetColdSpeed * 50f * Time.deltaTime * GameManager.GameSpeed);
                     }
                     else
                     {
@@ -112,7 +112,7 @@ public class TemperatureLevelController : MonoBehaviour
                 {
                     // Outside, the body cools toward 0; the rate rises with distance from zero of
                     // the weather temperature, so -30 gives a factor of 0.3.
-                    Player.BodyTemp = Mathf.MoveTowards(Player.BodyTemp, 0, GetOutsideTempFactor() * GamePlayerSettings.GetColdSpeed * 3.0f * Time.deltaTime * GameManager.GameSpeed * GameManager.FastForwardSpeed);
+                    Player.BodyTemp = Mathf.MoveTowards(Player.BodyTemp, 0, GetOutsideTempFactor() * GamePlayerSettings.GetColdSpeed * 3.0f * Time.deltaTime * GameManager.GameSpeed);
                 }
             }
         }

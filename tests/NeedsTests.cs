@@ -40,7 +40,7 @@ public class NeedsTests : GameTest
         float jacobTemp = jacob.BodyTemp;
         jacob.RestLevel = kate.RestLevel = john.EatLevel = 1;
         kate.BodyTemp = 0;
-        john.BodyTemp = 0.8f;
+        john.BodyTemp = 0.95f;
         Host.Wait(5);
 
         // One need step every three frames, 4 game minutes a second: Hard's full rate when frozen,
@@ -60,6 +60,27 @@ public class NeedsTests : GameTest
         Assert.True(john.SymmetryLevel > 0);
         Assert.True(kate.isDead && jacob.isDead && !john.isDead);
         Assert.False(SceneKit.Find("GameUi/CharactersPanel/Container/Kate").activeSelf);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void OutsideTheBodyCoolsAsMuchPerGameMinuteAtEitherSpeed()
+    {
+        SkipTutorial();
+        StartSurvival();
+        Player jacob = Colonist("Jacob");
+        Assert.True(Until(() => jacob.transform.position.x < -30f)); // on his way to the trees
+        OpenPopup("Jacob");
+        Assert.True(Host.Click("Player_Jacob/Selector/Canvas/Alive/Wait"));
+        float Cooling(float seconds)
+        {
+            jacob.BodyTemp = 1;
+            Host.Wait(seconds);
+            return 1 - jacob.BodyTemp;
+        }
+        float normal = Cooling(20); // 20 game minutes
+        Assert.True(Host.Click("GameUi/TopBar/FastForwardButton"));
+        Assert.InRange(Cooling(20f / TimeSettings.FastGameSpeed) / normal, 0.8f, 1.25f);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -47,12 +47,15 @@ public class UiTests : GameTest
         Assert.Equal("1", Text(Bar + "Day"));
         Assert.Equal("<b>" + (int)GameManager.WeatherStation.CurrentTemperature + "</b><sup>O</sup>", Text(Bar + "Temperature"));
 
+        GameManager.BatteryContainer.ResourcesCount = 61; // a unit a game minute: an hour and a minute
         GameManager.Powerplant.IsBroken = true; // breakdowns: the survival run's battery takes over
         GameManager.WeatherStation.IsBroken = true;
         Host.Wait(0.2f);
-        Assert.Equal("<b>" + GameManager.BatteryContainer.GetTimeLeftInHours() + "</b>h", Text(Bar + "Battery"));
+        Assert.Equal("<b>1</b>h", Text(Bar + "Battery"));
         Assert.Equal("<b>--</b><sup>O</sup>", Text(Bar + "Temperature"));
         Assert.Same(GameUiView.Instance.temperatureNoData, SceneKit.Find(Bar + "TemperatureIcon").GetComponent<Image>().sprite);
+        Host.Wait(3f);
+        Assert.Equal("<b>0</b>h", Text(Bar + "Battery"));
 
         bool? paused = null, fast = null;
         Action<bool> onPause = p => paused = p, onFast = f => fast = f;

@@ -388,6 +388,7 @@ public class GameManager : MonoBehaviour {
         }
 
         if (!somebodyAlive) {
+            SaveManager.Instance.DeleteGame(SaveManager.Instance.SaveData.gameData.survivalMode);
             if (!SaveManager.Instance.SaveData.gameData.survivalMode) {
                 SceneLoader.Instance.LoadSceneWithFader("GameOver");
             } else {

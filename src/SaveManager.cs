@@ -115,6 +115,11 @@ public class SaveManager : MonoBehaviour {
         SceneLoader.Instance.LoadSceneWithFader("MainMenu");
     }
 
+    /// <summary>Removes the saved game of that mode, so the menu starts a new one.</summary>
+    public void DeleteGame(bool survivalMode) {
+        File.Delete(GetSavePath(survivalMode));
+    }
+
     public bool IsStoryGameSaved() {
         return File.Exists(GetSavePath(false));
     }

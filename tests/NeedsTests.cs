@@ -172,6 +172,7 @@ public class NeedsTests : GameTest
         PlayerPrefs.SetInt("bestSurvival", 1);
         if (survival) StartSurvival(); else StartStory();
         Host.Wait(1);
+        SaveManager.Instance.SaveGame(); // as the daily autosave does
         foreach (var name in new[] { "Jacob", "John", "Juliett", "Kate" })
         {
             KillThroughPopup(name);
@@ -179,6 +180,7 @@ public class NeedsTests : GameTest
         Host.Wait(3.5f);
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
         Host.Wait(1);
+        Assert.False(survival ? SaveManager.Instance.IsSurvivalGameSaved() : SaveManager.Instance.IsStoryGameSaved()); // the menu starts a new game
         if (!survival)
         {
             Assert.Equal("GameOver", SceneManager.GetActiveScene().name);

@@ -4,7 +4,7 @@
 // What a user clicks:
 //   MainMenu:  MenuUi/MainPanel/Story | Survival | Options | Shop | Exit
 //              MenuUi/MenuNewGameView/Easy | Medium | Hard | No | Close,  MenuUi/<View>/Close for the other views
-//              MenuUi/MenuRightPanelView/ResetProgress | Help,  MenuUi/HelpView/Switch | Close
+//              MenuUi/MenuRightPanelView/ResetProgress | Help,  MenuUi/ResetProgressView/Yes,  MenuUi/HelpView/Switch | Close
 //   GameScene: GameUi/TopBar/PauseButton | FastForwardButton | MenuButton,  GameUi/FPSCounter (ten clicks)
 //              GameUi/ContainerButtons/Wood | Food | Electro | Battery (jump to it), .../Wood/Buy | Food/Buy | Electro/Buy
 //              GameUi/CharactersPanel/Container/Anna .. Richard (jump to a colonist)
@@ -158,7 +158,9 @@ public static partial class Scenes
         MenuButton("Close", locked, "CloseView", "Menu/ok");
 
         MenuButton("Close", View(ViewList.ViewType.ShopView, "Menu/menuShop"), "CloseView", "Menu/back");
-        MenuButton("Close", View(ViewList.ViewType.ResetProgressView, "Menu/confirmationAsk"), "CloseView", "Menu/no");
+        var reset = View(ViewList.ViewType.ResetProgressView, "Menu/confirmationAsk");
+        MenuButton("Yes", reset, "ResetProgressYes", "Menu/yes");
+        MenuButton("Close", reset, "CloseView", "Menu/no");
         MenuButton("Close", View(ViewList.ViewType.PlayForFreeView, "Menu/playForFreeTitle"), "CloseView", "Menu/back");
         // The help screen shows and hides itself; listed here too so the menu starts without it.
         View(ViewList.ViewType.HelpView, null);

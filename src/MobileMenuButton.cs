@@ -90,6 +90,12 @@ public class MobileMenuButton : MonoBehaviour {
 			case MenuButtonType.ResetProgress:
 				ApplicationEvents.OnChangeView(ViewList.ViewType.ResetProgressView);
 				break;
+			case MenuButtonType.ResetProgressYes:
+				SaveManager.Instance.DeleteGame(false);
+				SaveManager.Instance.DeleteGame(true);
+				TutorialManager.ResetTutorial();
+				ApplicationEvents.OnChangeView(ViewList.ViewType.None);
+				break;
 
 			case MenuButtonType.OpenGameMenu:
 				ApplicationEvents.OnChangeView(ViewList.ViewType.ExitGameView);
@@ -134,5 +140,6 @@ public class MobileMenuButton : MonoBehaviour {
 
 		OpenGameMenu,
 		ResetProgress,
+		ResetProgressYes,
     }
 }

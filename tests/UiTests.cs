@@ -214,7 +214,15 @@ public class UiTests : GameTest
         Click("MenuUi/MainPanel/Story"); // the saved story continues
         Assert.Equal("GameScene", Scene);
         Assert.Equal(Difficulty.Level.Hard, SaveManager.Instance.SaveData.gameData.difficulty);
-        Click(Bar + "MenuButton", Menu + "BackToMenu", "MenuUi/MainPanel/Exit");
+
+        // Reset progress: the saved games and the tutorial go, the best run stays.
+        SkipTutorial();
+        Click(Bar + "MenuButton", Menu + "BackToMenu", "MenuUi/MainPanel/Options", "MenuUi/MenuRightPanelView/ResetProgress", "MenuUi/ResetProgressView/Yes");
+        Assert.False(Shown("MenuUi/ResetProgressView"));
+        Assert.False(TutorialManager.LearnNavigation);
+        Click("MenuUi/MainPanel/Story");
+        Assert.True(Shown("MenuUi/MenuNewGameView"));
+        Click("MenuUi/MenuNewGameView/Close", "MenuUi/MainPanel/Exit");
         Assert.True(Application.QuitRequested);
         Assert.Empty(EngineHost.Errors);
     }

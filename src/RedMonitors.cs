@@ -48,6 +48,24 @@ public class RedMonitors : MonoBehaviour {
 		}
 	}
 
+	void Awake()
+	{
+		ApplicationEvents.OnStoryEvent += HandleStoryEvent;
+	}
+
+	void OnDestroy()
+	{
+		ApplicationEvents.OnStoryEvent -= HandleStoryEvent;
+	}
+
+	void HandleStoryEvent(StoryEvent.Type type)
+	{
+		if (type == StoryEvent.Type.MonolithRise4)
+		{
+			SetMonitorLight();
+		}
+	}
+
 	void Start()
 	{
 		if (!SaveManager.Instance.SaveData.gameData.survivalMode)

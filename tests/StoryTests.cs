@@ -213,7 +213,9 @@ public class StoryTests : GameTest
 
         Reload(At(22, 3) - 2);
         Assert.InRange(rock(), -4.6f, -4.4f);
+        Assert.False(Active("RedMonitors/Monitor_0"));
         Assert.True(Until(() => Quake, 3));
+        Assert.True(Active("RedMonitors/Monitor_0")); // on from MonolithRise4
         Assert.True(AudioManager.Instance.game_monolith3.isPlaying);
         Assert.True(Until(() => !Quake, 25));
         Assert.InRange(rock(), -0.1f, 0f);

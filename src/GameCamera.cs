@@ -111,7 +111,7 @@ public class GameCamera : MonoBehaviour {
         IsMovingToFocus = true;
         rb.velocity = Vector2.zero;
 
-        while (!Mathf.Approximately(rb.position.x, xPosition)) {
+        while (rb.position.x != xPosition) {
             rb.position = new Vector2(Mathf.MoveTowards(rb.position.x, xPosition, focusSpeed * Time.deltaTime), rb.position.y);
             yield return null;
         }

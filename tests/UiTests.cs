@@ -274,6 +274,10 @@ public class UiTests : GameTest
         StartRun();
         try
         {
+            Host.Wait(30f); // the crew is at work, away from the camera
+            Host.Press("NextObject");
+            Host.Wait(1f);
+            Assert.Equal(SceneKit.Find("Radio").transform.position.x, CameraX); // the glide ends on it
             Host.Press("Menu");
             Assert.False(MoveCamera.Instance.enabled); // the gamepad drives the camera, not the pointer
             Assert.True(Shown(Menu + "Continue"));

@@ -4,29 +4,13 @@ namespace Spine {
     /// The data of a timeline event: its name.
     /// </summary>
     public class EventData {
-        private readonly string m_Name;
-
-        public EventData(string name) {
-            m_Name = name;
-        }
-
-        public string Name {
-            get { return m_Name; }
-        }
+        public string Name { get; }
     }
 
     /// <summary>
     /// A timeline event fired by an animation.
     /// </summary>
     public class Event {
-        private readonly EventData m_Data;
-
-        public Event(EventData data) {
-            m_Data = data;
-        }
-
-        public EventData Data {
-            get { return m_Data; }
-        }
+        public EventData Data { get; }
     }
 }

@@ -31,17 +31,8 @@ namespace UnityEngine {
             set { m_gameObject.name = value; }
         }
 
-        public string tag {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag) {
             return m_gameObject.CompareTag(tag);
-        }
-
-        public Component GetComponent(Type type) {
-            return m_gameObject.GetComponent(type);
         }
 
         public T GetComponent<T>() {

@@ -22,9 +22,6 @@ namespace UnityEngine {
             EngineHost.Register(this);
         }
 
-        public GameObject() : this("New Game Object") {
-        }
-
         public Transform transform {
             get { return m_transform; }
         }

@@ -140,9 +140,6 @@ namespace UnityEngine {
 
     /// <summary>Rotation; only the identity is used (the stand-in models no rotation).</summary>
     public struct Quaternion {
-        public float x;
-        public float y;
-        public float z;
         public float w;
 
         public static Quaternion identity {

@@ -221,7 +221,6 @@ namespace UnityEngine {
         }
     }
 
-    /// <summary>Immediate-mode GUI (nothing is drawn).</summary>
     /// <summary>Immediate-mode GUI: the labels drawn by this frame's OnGUI, for the host to show.</summary>
     public class GUI {
         public static readonly List<string> Labels = new List<string>();

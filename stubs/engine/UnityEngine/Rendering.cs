@@ -94,14 +94,8 @@ namespace UnityEngine {
         private Color[] m_pixels;
 
         public Texture2D(int width, int height) {
-            this.width = width;
-            this.height = height;
             m_pixels = new Color[width * height];
         }
-
-        public int width { get; }
-
-        public int height { get; }
 
         public Color[] GetPixels() {
             return (Color[])m_pixels.Clone();

@@ -1,11 +1,7 @@
-using UnityEngine;
-
 /// <summary>
 /// Feature flags of the build. Not a scene object: the one instance is made on first use.
 /// </summary>
 public class AppConfig {
-
-    const string SurvivalUnlockedPref = "survivalUnlocked";
 
     static AppConfig s_Instance;
 
@@ -26,11 +22,8 @@ public class AppConfig {
     }
 
     /// <summary>
-    /// Debug unlock of the survival mode, kept in the player preferences.
+    /// Debug unlock of the survival mode, which is never locked here.
     /// </summary>
     public void SetSurvivalUnlocked() {
-        PlayerPrefs.SetInt(SurvivalUnlockedPref, 1);
-        PlayerPrefs.Save();
-        Debug.Log("Survival unlocked");
     }
 }

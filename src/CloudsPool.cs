@@ -50,10 +50,8 @@ public class CloudsPool : MonoBehaviour {
     void Awake() {
         for (int i = 0; i < transform.childCount; i++) {
             Cloud cloud = transform.GetChild(i).GetComponent<Cloud>();
-            if (cloud != null) {
-                cloud.gameObject.SetActive(false);
-                m_Pool.Enqueue(cloud);
-            }
+            cloud.gameObject.SetActive(false);
+            m_Pool.Enqueue(cloud);
         }
     }
 

@@ -28,7 +28,6 @@ public class GameCamera : MonoBehaviour {
     Camera m_Camera;
     Vector3 m_CameraLocalPosition;
     bool m_IsQuake;
-    Coroutine m_FocusRoutine;
 
     public static GameCamera Instance {
         get {
@@ -90,13 +89,10 @@ public class GameCamera : MonoBehaviour {
     }
 
     /// <summary>
-    /// Glides the rig to the given x (gamepad snap to an entity); a new call replaces a running one.
+    /// Glides the rig to the given x (gamepad snap to an entity).
     /// </summary>
     public void MoveToFocus(float xPosition) {
-        if (m_FocusRoutine != null) {
-            StopCoroutine(m_FocusRoutine);
-        }
-        m_FocusRoutine = StartCoroutine(MoveToFocusRoutine(xPosition));
+        StartCoroutine(MoveToFocusRoutine(xPosition));
     }
 
     /// <summary>
@@ -117,6 +113,5 @@ public class GameCamera : MonoBehaviour {
         }
 
         IsMovingToFocus = false;
-        m_FocusRoutine = null;
     }
 }

@@ -45,22 +45,9 @@ public class SaveManager : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// The game being played. When nothing was loaded or created yet, the saved story is loaded,
-    /// or else a new easy story game is made, so it is never null.
-    /// </summary>
+    /// <summary>The game being played.</summary>
     public SaveData SaveData {
-        get {
-            if (m_saveData == null) {
-                if (IsStoryGameSaved()) {
-                    LoadGame(false);
-                } else {
-                    CreateNewGame(false, Difficulty.Level.Easy);
-                }
-            }
-
-            return m_saveData;
-        }
+        get { return m_saveData; }
     }
 
     void Awake() {
@@ -90,14 +77,9 @@ public class SaveManager : MonoBehaviour {
         }
     }
 
-    /// <summary>Loads the saved game of that mode, or makes a new easy one when there is none.</summary>
+    /// <summary>Loads the saved game of that mode.</summary>
     public void LoadGame(bool survivalMode) {
         string path = GetSavePath(survivalMode);
-        if (!File.Exists(path)) {
-            CreateNewGame(survivalMode, Difficulty.Level.Easy);
-            return;
-        }
-
         m_saveData = JsonSerializer.Deserialize<SaveData>(File.ReadAllText(path), s_JsonOptions);
         Debug.Log("game loaded from " + path);
     }

@@ -3,8 +3,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Loads the game's scenes by name ("MainMenu", "GameScene", "GameOver", "GameOverSurvival",
-/// "Outro"). Kept across scenes; a copy in a later scene removes itself, and when no scene holds
-/// one it is made on first use.
+/// "Outro"). Kept across scenes; a copy in a later scene removes itself.
 /// </summary>
 public class SceneLoader : MonoBehaviour {
 
@@ -14,9 +13,6 @@ public class SceneLoader : MonoBehaviour {
         get {
             if (s_Instance == null) {
                 s_Instance = FindObjectOfType<SceneLoader>();
-            }
-            if (s_Instance == null) {
-                s_Instance = new GameObject("SceneLoader").AddComponent<SceneLoader>();
             }
             return s_Instance;
         }

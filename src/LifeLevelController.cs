@@ -61,12 +61,20 @@ public class LifeLevelController : MonoBehaviour
                 if (Player.RestLevel <= 0.5f || Player.EatLevel <= 0.5f)
                 {
                     // Falling to the bad level is told once, and so is the recovery below.
-                    if (!feelsBad) ApplicationEvents.OnFeelBad(Player, feelsBad = true);
+                    if (!feelsBad)
+                    {
+                        feelsBad = true;
+                        ApplicationEvents.OnFeelBad(Player, true);
+                    }
                     Player.SymmetryLevel = Mathf.MoveTowards(Player.SymmetryLevel, 1f, GamePlayerSettings.GetSymmetrySpeed * Time.deltaTime * GameManager.GameSpeed * GameManager.FastForwardSpeed);
                 }
                 else
                 {
-                    if (feelsBad) ApplicationEvents.OnFeelBad(Player, feelsBad = false);
+                    if (feelsBad)
+                    {
+                        feelsBad = false;
+                        ApplicationEvents.OnFeelBad(Player, false);
+                    }
                     Player.SymmetryLevel = Mathf.MoveTowards(Player.SymmetryLevel, 0f, GamePlayerSettings.GetSymmetrySpeed * Time.deltaTime * GameManager.GameSpeed * GameManager.FastForwardSpeed);
                 }
             }

@@ -18,23 +18,6 @@ public class ColonistTests : GameTest
         Assert.True(Host.Click("GameUi/TopBar/FastForwardButton"));
     }
 
-    /// <summary>Jumps to the colonist with its roster button, opens its popup and clicks an order.</summary>
-    static void Order(string name, string order)
-    {
-        string alive = "Player_" + name + "/Selector/Canvas/Alive/";
-        Assert.True(Host.Click("GameUi/CharactersPanel/Container/" + name));
-        Assert.True(Host.Click("Player_" + name + "/Selector"));
-        foreach (var section in new[] { "Work", "Learn" })
-        {
-            if (order.StartsWith(section))
-            {
-                Assert.True(Host.Hover(alive + section, true));
-                order = section + "Section/" + order;
-            }
-        }
-        Assert.True(Host.Click(alive + order));
-    }
-
     /// <summary>Runs frames while the condition holds and sums what count gained (its losses, e.g. burning, left out).</summary>
     static int Gained(Func<int> count, Func<bool> condition)
     {
@@ -179,7 +162,7 @@ public class ColonistTests : GameTest
         Assert.Equal("LearnTerminal", Parent(kate.TargetNode));
         Assert.True(Until(() => kate.CurrentAction == Player.Action.WorkBattery));
         Assert.Equal(1f, kate.BatterySkill);
-        Assert.Contains(GameServicesManager.AchievementsID.scholar, GameServicesManager.Instance.unlockedAchievements);
+        Assert.True(Unlocked(GameServicesManager.AchievementsID.scholar));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -19,17 +19,9 @@ public class DeviceTests : GameTest
         SkipTutorial();
     }
 
-    static void Until(float minute)
-    {
-        while (GameManager.GameTime < minute)
-        {
-            Host.Frame();
-        }
-    }
-
+    /// <summary>Holds once the game clock has reached that minute.</summary>
+    static System.Func<bool> Clock(float minute) => () => GameManager.GameTime >= minute;
     static void Fast() => Host.Click("GameUi/TopBar/FastForwardButton");
-    static bool Shown(string path) => SceneKit.Find(path).activeInHierarchy;
-    static bool Has(AchievementsID id) => GameServicesManager.Instance.unlockedAchievements.Contains(id);
     static bool Plays(string path, string state) => SceneKit.Find(path).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
     static TextMeshProUGUI Cost(string device) => SceneKit.Find(device + "/Selector/Canvas/actionCostMesh").GetComponent<TextMeshProUGUI>();
 
@@ -40,19 +32,6 @@ public class DeviceTests : GameTest
         Assert.True(Host.Hover(device + "/Selector/Canvas/Buttons/Action", true));
         Host.Wait(1.1f);
         Assert.True(Host.Click(device + "/Selector/Canvas/Buttons/Action"));
-    }
-
-    static void Order(string name, string action)
-    {
-        string alive = "Player_" + name + "/Selector/Canvas/Alive/";
-        Assert.True(Host.Click("GameUi/CharactersPanel/Container/" + name));
-        Assert.True(Host.Click("Player_" + name + "/Selector"));
-        if (action.StartsWith("Work"))
-        {
-            Assert.True(Host.Hover(alive + "Work", true));
-            action = "WorkSection/" + action;
-        }
-        Assert.True(Host.Click(alive + action));
     }
 
     static void SaveAndContinue()
@@ -71,17 +50,17 @@ public class DeviceTests : GameTest
         StartSurvival();
         Fast();
         var wood = GameManager.WoodContainer;
-        Assert.True(Has(AchievementsID.firestarter) && Plays("Furnace", "fire"));
+        Assert.True(Unlocked(AchievementsID.firestarter) && Plays("Furnace", "fire"));
         Assert.False(Shown("ColdShelterNotification/Canvas")); // warm at load
-        Until(Start + TimeSettings.MinutesOnOneWood + 1);
+        Until(Clock(Start + TimeSettings.MinutesOnOneWood + 1));
         Assert.Equal(10, wood.ResourcesCount); // Medium: one wood lasts 12% longer
-        Until(Start + TimeSettings.MinutesOnOneWood * 1.12f + 1);
+        Until(Clock(Start + TimeSettings.MinutesOnOneWood * 1.12f + 1));
         Assert.Equal(9, wood.ResourcesCount);
 
         wood.IsBroken = true;
         Host.Frame();
         Assert.True(Plays("Furnace", "furnaceBroken"));
-        Until(GameManager.GameTime + 430); // on day 1 the sections cool over ten hours
+        Until(Clock(GameManager.GameTime + 430), 120); // on day 1 the sections cool over ten hours
         Host.Wait(1.6f);
         Assert.True(GameManager.AvarageShelterHeat < 0.45f);
         Assert.True(Shown("ColdShelterNotification/Canvas"));
@@ -102,12 +81,12 @@ public class DeviceTests : GameTest
         Assert.True(Host.Click("GameUi/ContainerButtons/Wood")); // zooms in
         Act("Heater_1");
         Assert.Equal(2, GameManager.ElectroContainer.ResourcesCount);
-        Until(GameManager.GameTime + TimeSettings.RepairFactor * heaters[1].repairElectroCost + 1);
+        Until(Clock(GameManager.GameTime + TimeSettings.RepairFactor * heaters[1].repairElectroCost + 1));
         Assert.False(heaters[1].IsBroken);
         float cooled = heaters[1].HeatLevelInSection;
         Host.Wait(2f);
         Assert.True(heaters[1].HeatLevelInSection > cooled);
-        Assert.True(Has(AchievementsID.handyman));
+        Assert.True(Unlocked(AchievementsID.handyman));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -118,11 +97,11 @@ public class DeviceTests : GameTest
         Fast();
         Order("John", "Wait"); // the only food worker: now nothing adds food
         var fridge = GameManager.FoodContainer;
-        Until(Start + TimeSettings.SpoilOneFoodEveryMinute + 2);
+        Until(Clock(Start + TimeSettings.SpoilOneFoodEveryMinute + 2));
         Assert.Equal(10, fridge.ResourcesCount);
 
         fridge.IsBroken = true;
-        Until(GameManager.GameTime + TimeSettings.SpoilOneFoodEveryMinute + 2);
+        Until(Clock(GameManager.GameTime + TimeSettings.SpoilOneFoodEveryMinute + 2));
         Assert.Equal(9, fridge.ResourcesCount);
         Assert.Empty(EngineHost.Errors);
     }
@@ -146,7 +125,7 @@ public class DeviceTests : GameTest
 
         Assert.True(Host.Click("GameUi/ContainerButtons/Food"));
         Act("LabTerminal");
-        Until(GameManager.GameTime + TimeSettings.RepairFactor * 4 + 2);
+        Until(Clock(GameManager.GameTime + TimeSettings.RepairFactor * 4 + 2));
         Assert.False(GameManager.LabTerminal.IsBroken);
         Host.Wait(1f);
         Assert.True(john.foodCount > food);
@@ -170,7 +149,7 @@ public class DeviceTests : GameTest
         Assert.True(AudioManager.Instance.ui_buttonWrong.isPlaying);
         Assert.False(GameManager.LabTerminal.isRepairing);
 
-        Until(Start + TimeSettings.UpgradeFactor * 5 + 10);
+        Until(Clock(Start + TimeSettings.UpgradeFactor * 5 + 10));
         Assert.Equal(1, electro.CurrentLevel);
         Assert.Empty(EngineHost.Errors);
     }
@@ -182,7 +161,7 @@ public class DeviceTests : GameTest
         Assert.Null(SceneKit.Find("Module_0")); // the ship's modules are the story's
         Fast();
         Order("John", "Rest");
-        Until(Start + 15);
+        Until(Clock(Start + 15));
         var john = Colonist("John");
         Assert.True(john.isHealing);
 
@@ -236,7 +215,7 @@ public class DeviceTests : GameTest
         StartSurvival();
         Fast();
         Order("John", "Rest");
-        Until(Start + 15);
+        Until(Clock(Start + 15));
         var john = Colonist("John");
         var capsule = SceneKit.Find("Capsule_0").GetComponent<Capsule>();
         Assert.True(john.isHealing);
@@ -246,7 +225,7 @@ public class DeviceTests : GameTest
         Assert.Equal(GamePlayerSettings.BasePlayerPosY, capsule.transform.position.y);
         Assert.False(john.isHealing);
         Act("Capsule_0");
-        Until(GameManager.GameTime + TimeSettings.RepairFactor * capsule.repairElectroCost + 2);
+        Until(Clock(GameManager.GameTime + TimeSettings.RepairFactor * capsule.repairElectroCost + 2));
         Host.Wait(2f);
         Assert.False(capsule.IsBroken);
         Assert.True(john.isHealing);
@@ -264,7 +243,7 @@ public class DeviceTests : GameTest
             Assert.True(Host.Click("Module_" + i + "/Body/Canvas/Repair"));
         }
         Assert.Equal(0, GameManager.ElectroContainer.ResourcesCount);
-        Until(GameManager.GameTime + TimeSettings.RepairFactor * 10 + 2);
+        Until(Clock(GameManager.GameTime + TimeSettings.RepairFactor * 10 + 2));
         Host.Wait(8f);
         Assert.All(GameManager.Modules, m => Assert.False(m.IsBroken));
         Assert.False(Shown("Module_2/Body"));
@@ -293,12 +272,12 @@ public class DeviceTests : GameTest
         SaveAndContinue();
         fridge = GameManager.FoodContainer;
         Assert.True(fridge.isRepairing && fridge.IsBroken);
-        Until(end - 1);
+        Until(Clock(end - 1));
         Assert.True(fridge.IsBroken);
-        Until(end + 1);
+        Until(Clock(end + 1));
         Host.Frame();
         Assert.False(fridge.IsBroken);
-        Assert.True(Has(AchievementsID.handyman));
+        Assert.True(Unlocked(AchievementsID.handyman));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -371,7 +350,7 @@ public class DeviceTests : GameTest
     {
         StartSurvival();
         Fast();
-        Until(Start + 150);
+        Until(Clock(Start + 150));
         var before = Stocks();
         Assert.Contains(before, s => s < 30);
         SaveAndContinue();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -72,5 +73,45 @@ public abstract class GameTest : IDisposable
     protected static Player Colonist(string name)
     {
         return SceneKit.Find("Player_" + name).GetComponent<Player>();
+    }
+
+    /// <summary>Jumps to the colonist with its roster button, opens its popup and clicks an order.</summary>
+    protected static void Order(string name, string order)
+    {
+        string alive = "Player_" + name + "/Selector/Canvas/Alive/";
+        Assert.True(Host.Click("GameUi/CharactersPanel/Container/" + name));
+        Assert.True(Host.Click("Player_" + name + "/Selector"));
+        foreach (var section in new[] { "Work", "Learn" })
+        {
+            if (order.StartsWith(section))
+            {
+                Assert.True(Host.Hover(alive + section, true));
+                order = section + "Section/" + order;
+            }
+        }
+        Assert.True(Host.Click(alive + order));
+    }
+
+    protected static bool Unlocked(GameServicesManager.AchievementsID id)
+    {
+        return GameServicesManager.Instance.unlockedAchievements.Contains(id);
+    }
+
+    protected static string Text(string path)
+    {
+        return SceneKit.Find(path).GetComponent<TextMeshProUGUI>().text;
+    }
+
+    protected static bool Shown(string path)
+    {
+        return SceneKit.Find(path) is GameObject go && go.activeInHierarchy;
+    }
+
+    protected static void Click(params string[] paths)
+    {
+        foreach (var path in paths)
+        {
+            Assert.True(Host.Click(path), path);
+        }
     }
 }

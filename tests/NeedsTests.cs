@@ -9,11 +9,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class NeedsTests : GameTest
 {
-    static bool Unlocked(GameServicesManager.AchievementsID id)
-    {
-        return GameServicesManager.Instance.unlockedAchievements.Contains(id);
-    }
-
     /// <summary>Zooms in on the colonist through the roster and opens its popup.</summary>
     static void OpenPopup(string name)
     {

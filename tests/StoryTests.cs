@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using Xunit;
 using static SceneKit;
@@ -44,12 +43,8 @@ public class StoryTests : GameTest
         Enumerable.Range(0, 40).Select(i => new Weather(parts.Length == 3 ? (W[])parts.Clone() : new[] { parts[0], parts[0], parts[0] }, temp - i, i * 1440f)).ToList();
 
     static float Alpha(string path) => Find(path).GetComponent<SpriteRenderer>().color.a;
-    static bool Active(string path) => Find(path).activeInHierarchy;
-    static string Text(string path) => Find(path).GetComponent<TextMeshProUGUI>().text;
     static List<NotificationManager.Type> Notes => Object.FindObjectOfType<NotificationManager>().activeNotifications;
     static bool Quake => GameCamera.Instance.IsQuake;
-    static bool Got(Ach a) => GameServicesManager.Instance.unlockedAchievements.Contains(a);
-    static void Click(string path) => Assert.True(Host.Click(path));
     const string Night = "CameraRig/Main Camera/NightOverlay", Fast = "GameUi/TopBar/FastForwardButton", Tut = "GameUi/TutorialPopup";
 
     [Fact]
@@ -59,18 +54,18 @@ public class StoryTests : GameTest
         LoadStory(At(2, 14) - 2, s => s.gameData.WeatherStation.forecast = Days(-10, W.Sunny, W.SnowyFog, W.Storm));
         var station = GameManager.WeatherStation;
         Assert.Equal(W.Sunny, station.CurrentWeatherState);
-        Assert.False(Active("Snow/Snow"));
+        Assert.False(Shown("Snow/Snow"));
         Host.Wait(3);
         Assert.Equal(W.SnowyFog, station.CurrentWeatherState);
-        Assert.True(Active("Snow/Snow"));
-        Assert.False(Active("Snow/StormSnow"));
+        Assert.True(Shown("Snow/Snow"));
+        Assert.False(Shown("Snow/StormSnow"));
         Host.Wait(2);
         Assert.True(Alpha("Fog/Layer_0") > 0 && station.windSpeed > 0.3f);
 
         Reload(At(2, 20) - 2);
         Host.Wait(3);
         Assert.Equal(W.Storm, GameManager.WeatherStation.CurrentWeatherState);
-        Assert.True(Active("Snow/StormSnow"));
+        Assert.True(Shown("Snow/StormSnow"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -91,7 +86,7 @@ public class StoryTests : GameTest
         Host.Wait(3);
         Assert.False(station.IsDay);
         Assert.True(Alpha(Night) > 0 && Alpha("WeatherStationLight") > 0);
-        Assert.True(Active("ColdShelterNotification/Canvas"));
+        Assert.True(Shown("ColdShelterNotification/Canvas"));
         Assert.Contains(NotificationManager.Type.ColdShelter, Notes);
 
         // Medium nights are 1.25 times the forecast's night: (-22 - 6) * 1.25 = -35, past the warning at -25.
@@ -102,7 +97,7 @@ public class StoryTests : GameTest
         Assert.True(AudioManager.Instance.game_notificationON.isPlaying);
         Click("GameUi/ContainerButtons/Battery"); // zoomed in, the shelter warning hides
         Host.Wait(0.6f);
-        Assert.False(Active("ColdShelterNotification/Canvas"));
+        Assert.False(Shown("ColdShelterNotification/Canvas"));
 
         Reload(At(3, 7) - 2);
         Assert.Equal(0.6f, Alpha(Night), 3);
@@ -149,21 +144,21 @@ public class StoryTests : GameTest
 
         // The radio only shows.
         Click("Radio/Selector");
-        Assert.True(Active("Radio/Selector/Canvas"));
-        Assert.False(Active("Radio/Selector/Canvas/buttonSection"));
+        Assert.True(Shown("Radio/Selector/Canvas"));
+        Assert.False(Shown("Radio/Selector/Canvas/buttonSection"));
         Assert.True(Host.Hover("Radio/Selector", false));
-        Assert.False(Active("Radio/Selector/Canvas"));
+        Assert.False(Shown("Radio/Selector/Canvas"));
 
         const string popup = "WeatherStation/Selector/Canvas";
         Click("WeatherStation/Selector");
         Assert.Contains("--", Text(popup + "/Days/Day 1/Temperature"));
-        Assert.False(Active(popup + "/Days/Day 3"));
+        Assert.False(Shown(popup + "/Days/Day 3"));
         int count = electro.ResourcesCount;
         Click(popup + "/Buttons/Action");
         Assert.Equal(count - station.repairElectroCost[2], electro.ResourcesCount);
         Click(Fast);
         Assert.True(Until(() => !station.IsBroken, 15));
-        Assert.True(Got(Ach.handyman));
+        Assert.True(Unlocked(Ach.handyman));
         Host.Wait(0.2f);
         Assert.Contains("-13", Text(popup + "/Days/Day 1/Temperature"));
 
@@ -172,9 +167,9 @@ public class StoryTests : GameTest
         Click(popup + "/Buttons/Action"); // refused while upgrading
         Assert.Equal(count - station.nextUpgradeElectroCost[2], electro.ResourcesCount);
         Assert.True(Until(() => station.CurrentLevel == 3, 80));
-        Assert.True(Got(Ach.weatherForecast));
+        Assert.True(Unlocked(Ach.weatherForecast));
         Host.Wait(0.2f);
-        Assert.True(Active(popup + "/Days/Day 4"));
+        Assert.True(Shown(popup + "/Days/Day 4"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -204,7 +199,7 @@ public class StoryTests : GameTest
         Func<float> rock = () => Find("Monolith/Rock").transform.localPosition.y;
         var station = Find("WeatherStation").transform;
         float ground = station.localPosition.y;
-        Assert.False(Active("RedMonitors/Monitor_0"));
+        Assert.False(Shown("RedMonitors/Monitor_0"));
         Assert.True(Until(() => Quake, 3));
         Assert.True(AudioManager.Instance.game_hoshin[0].isPlaying);
         Assert.True(Until(() => !Quake, 25));
@@ -213,15 +208,15 @@ public class StoryTests : GameTest
 
         Reload(At(22, 3) - 2);
         Assert.InRange(rock(), -4.6f, -4.4f);
-        Assert.False(Active("RedMonitors/Monitor_0"));
+        Assert.False(Shown("RedMonitors/Monitor_0"));
         Assert.True(Until(() => Quake, 3));
-        Assert.True(Active("RedMonitors/Monitor_0")); // on from MonolithRise4
+        Assert.True(Shown("RedMonitors/Monitor_0")); // on from MonolithRise4
         Assert.True(AudioManager.Instance.game_monolith3.isPlaying);
         Assert.True(Until(() => !Quake, 25));
         Assert.InRange(rock(), -0.1f, 0f);
 
         Reload(At(26, 3) - 2);
-        Assert.True(Active("RedMonitors/Monitor_0"));
+        Assert.True(Shown("RedMonitors/Monitor_0"));
         var scanner = Find("Monolith/ScannerLight");
         Assert.False(scanner.activeSelf);
         Host.Wait(3);
@@ -240,7 +235,7 @@ public class StoryTests : GameTest
         LoadStory(At(7, 12));
         Click(Fast);
         int[] seen = null;
-        Assert.True(Until(() => (seen = Enumerable.Range(0, 10).Where(i => Active("StoryGlitchManager/StoryGlitch_" + i + "/Glitch")).ToArray()).Length > 0, 20));
+        Assert.True(Until(() => (seen = Enumerable.Range(0, 10).Where(i => Shown("StoryGlitchManager/StoryGlitch_" + i + "/Glitch")).ToArray()).Length > 0, 20));
         Assert.All(seen, i => Assert.InRange(i, 0, 4)); // days 7 to 13: the first five only
         Assert.Empty(EngineHost.Errors);
     }
@@ -256,7 +251,7 @@ public class StoryTests : GameTest
         Assert.Single(Object.FindObjectsOfType<Player>(), p => p.DialogIndex == 1);
         Click(Fast);
         Assert.True(Until(() => dialog.sentence.Contains("Events/markEnter"), 40));
-        Assert.True(Got(Ach.engineerIsIn));
+        Assert.True(Unlocked(Ach.engineerIsIn));
 
         Reload(At(3, 20) - 2);
         dialog = DialogManager.Instance;
@@ -264,11 +259,11 @@ public class StoryTests : GameTest
         Assert.Matches(@"^Story_\w+/dialog_", dialog.sentence[0]);
         Click(Fast);
         Assert.True(Until(() => dialog.sentence.Contains("Events/ai_1"), 40));
-        Assert.True(Got(Ach.firstContact));
+        Assert.True(Unlocked(Ach.firstContact));
 
         Reload(At(21, 10) - 2);
         Assert.True(Until(() => DialogManager.Instance.sentence.Contains("Events/richardEnter"), 3));
-        Assert.True(Got(Ach.unexpectedVisit));
+        Assert.True(Unlocked(Ach.unexpectedVisit));
         Assert.True(Colonist("Richard").gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
@@ -279,7 +274,7 @@ public class StoryTests : GameTest
         TutorialManager.ResetTutorial();
         StartStory();
         Assert.True(Until(() => Find(Tut).activeSelf, 35));
-        Assert.True(Active(Tut + "/Scroll/Navigation"));
+        Assert.True(Shown(Tut + "/Scroll/Navigation"));
         Assert.Equal(0f, GameManager.GameSpeed);
         Click(Tut + "/Close");
         Assert.False(Find(Tut).activeSelf);
@@ -291,7 +286,7 @@ public class StoryTests : GameTest
         TutorialManager.LearnObjectBroken = false;
         Reload(At(2, 9), s => s.gameData.WeatherStation.isBroken = true);
         Assert.True(Until(() => Find(Tut).activeSelf, 1));
-        Assert.True(Active(Tut + "/Scroll/ObjectBroken"));
+        Assert.True(Shown(Tut + "/Scroll/ObjectBroken"));
         Assert.Equal(0f, GameManager.GameSpeed);
         Click(Tut + "/Close");
         Assert.False(Find(Tut).activeSelf);
@@ -307,17 +302,17 @@ public class StoryTests : GameTest
     {
         SkipTutorial();
         StartSurvival();
-        Assert.True(Active("GameUi/SurvivalNotification/Banner"));
+        Assert.True(Shown("GameUi/SurvivalNotification/Banner"));
         Assert.Equal("Cutscenes/oneDay 1", Text("GameUi/SurvivalNotification/Banner/Day"));
         Assert.True(AudioManager.Instance.game_survivalGong.isPlaying);
         Assert.Null(Find("GameUi/StoryHint"));
         Assert.Equal("survivalSprite", Find("Background/Far").GetComponent<SpriteRenderer>().sprite.name);
-        Assert.True(Active("RedMonitors/Monitor_0"));
+        Assert.True(Shown("RedMonitors/Monitor_0"));
         Host.Wait(4.1f);
-        Assert.False(Active("GameUi/SurvivalNotification/Banner"));
+        Assert.False(Shown("GameUi/SurvivalNotification/Banner"));
         GameManager.GameTime = 1440 - 1; // a minute before the next day
         Host.Wait(5);
-        Assert.True(Active("GameUi/SurvivalNotification/Banner"));
+        Assert.True(Shown("GameUi/SurvivalNotification/Banner"));
         Assert.Equal("Cutscenes/oneDay 2", Text("GameUi/SurvivalNotification/Banner/Day"));
         Assert.Empty(EngineHost.Errors);
     }

@@ -1,6 +1,5 @@
 using System;
 using Rewired;
-using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -14,19 +13,9 @@ public class UiTests : GameTest
 {
     const string Bar = "GameUi/TopBar/", Menu = "GameUi/ExitGameView/", Buy = "GameUi/BuyResourcesPopup/";
 
-    static string Text(string path) => SceneKit.Find(path).GetComponent<TextMeshProUGUI>().text;
-    static bool Shown(string path) => SceneKit.Find(path) is GameObject go && go.activeInHierarchy;
     static bool Enabled(string path) => SceneKit.Find(path).GetComponent<Button>().interactable;
     static float CameraX => GameCamera.Instance.rb.position.x;
     static string Scene => SceneManager.GetActiveScene().name;
-
-    static void Click(params string[] paths)
-    {
-        foreach (var path in paths)
-        {
-            Assert.True(Host.Click(path), path);
-        }
-    }
 
     static void StartRun()
     {

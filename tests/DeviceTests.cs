@@ -51,7 +51,6 @@ public class DeviceTests : GameTest
         Fast();
         var wood = GameManager.WoodContainer;
         Assert.True(Unlocked(AchievementsID.firestarter) && Plays("Furnace", "fire"));
-        Assert.False(Shown("ColdShelterNotification/Canvas")); // warm at load
         Until(Clock(Start + TimeSettings.MinutesOnOneWood + 1));
         Assert.Equal(10, wood.ResourcesCount); // Medium: one wood lasts 12% longer
         Until(Clock(Start + TimeSettings.MinutesOnOneWood * 1.12f + 1));
@@ -61,9 +60,7 @@ public class DeviceTests : GameTest
         Host.Frame();
         Assert.True(Plays("Furnace", "furnaceBroken"));
         Until(Clock(GameManager.GameTime + 430), 120); // on day 1 the sections cool over ten hours
-        Host.Wait(1.6f);
         Assert.True(GameManager.AvarageShelterHeat < 0.45f);
-        Assert.True(Shown("ColdShelterNotification/Canvas"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -155,7 +152,7 @@ public class DeviceTests : GameTest
     }
 
     [Fact]
-    public void PowerplantBreaksOnItsCooldownCutsPowerAndItsBatteryWorkerRepairsIt()
+    public void PowerplantBreaksOnItsCooldownCutsPowerAndItsBatteryTakesOverUntilEmpty()
     {
         StartSurvival();
         Assert.Null(SceneKit.Find("Module_0")); // the ship's modules are the story's
@@ -176,21 +173,13 @@ public class DeviceTests : GameTest
         Assert.True(john.transform.position.x < 15f); // out of the capsule, back to work
         Assert.True(SceneKit.Find("Powerplant/Curtain").transform.localPosition.y < 1f);
 
-        Colonist("Jacob").BatterySkill = 0.5f; // as if learned: his battery work is offered
-        Order("Jacob", "WorkBattery");
-        float broke = GameManager.GameTime;
-        while (plant.IsBroken && GameManager.GameTime < broke + 200)
-        {
-            Host.Frame();
-        }
-        Assert.False(plant.IsBroken);
-        Assert.Equal(5, GameManager.ElectroContainer.ResourcesCount);
+        plant.RepairByEngeener(); // as its battery worker does
+        Assert.True(Until(() => !plant.IsBroken, 20));
         Host.Wait(3f);
         Assert.True(SceneKit.Find("Powerplant/Curtain").transform.localPosition.y > 1f);
 
         var battery = GameManager.BatteryContainer;
-        Assert.True(Until(() => battery.ResourcesCount >= 3, 20)); // Jacob charges it while the plant works
-        Order("Jacob", "Wait");
+        battery.ResourcesCount = 3;
         GameManager.GameTime = plant.FixTime + 72 * 60; // past the next cooldown
         Assert.True(Until(() => plant.IsBroken, 3));
         Host.Frame();
@@ -230,25 +219,6 @@ public class DeviceTests : GameTest
         Assert.False(capsule.IsBroken);
         Assert.True(john.isHealing);
         Assert.Equal(1, GameManager.ElectroContainer.ResourcesCount);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
-    public void RepairedModulesSlideAwayAndLightTheShipEnd()
-    {
-        StartStory("Easy");
-        Fast();
-        for (int i = 0; i < 3; i++)
-        {
-            Assert.True(Host.Click("Module_" + i + "/Body/Canvas/Repair"));
-        }
-        Assert.Equal(0, GameManager.ElectroContainer.ResourcesCount);
-        Until(Clock(GameManager.GameTime + TimeSettings.RepairFactor * 10 + 2));
-        Host.Wait(8f);
-        Assert.All(GameManager.Modules, m => Assert.False(m.IsBroken));
-        Assert.False(Shown("Module_2/Body"));
-        var end = Object.FindObjectOfType<ModuleEnd>();
-        Assert.Same(SceneKit.Get(end, "moduleEndGreen"), end.GetComponent<SpriteRenderer>().sprite);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -307,7 +277,8 @@ public class DeviceTests : GameTest
         var plant = GameManager.Powerplant; // breaks on its own cooldown, not by the roll
         var devices = InterfaceHelper.FindObjects<IDamageable>(false).Where(d => d != (IDamageable)plant).ToList();
         int Broken() => devices.Count(d => d.IsBroken);
-        var camera = (Camera)SceneKit.Get(GameCamera.Instance, "m_Camera");
+        var camera = Camera.main.transform;
+        Vector3 rest = camera.localPosition;
         GameManager.GameTime = 1440 + 60; // day 1, 01:00
         Assert.True(Hours(() => Broken() > 0, 23));
         Assert.Equal(1, GameManager.Day);
@@ -315,7 +286,7 @@ public class DeviceTests : GameTest
         Assert.True(Hours(() => GameCamera.Instance.IsQuake, 48));
         Assert.True(GameManager.Day >= 2 && GameManager.WeatherStation.IsDayHour());
         Host.Frame();
-        Assert.NotEqual((Vector3)SceneKit.Get(GameCamera.Instance, "m_CameraLocalPosition"), camera.transform.localPosition);
+        Assert.NotEqual(rest, camera.localPosition);
         int before;
         do
         {

@@ -205,8 +205,10 @@ public class NeedsTests : GameTest
         {
             Assert.True(Host.Click("Module_" + i + "/Body/Canvas/Repair"));
         }
-        Host.Wait(30);
+        Assert.Equal(0, GameManager.ElectroContainer.ResourcesCount);
+        Host.Wait(35); // repaired after 25 s, then the modules slide away
         Assert.True(GameManager.ModulesRepaired);
+        Assert.False(Shown("Module_2/Body")); // slid away
         Assert.NotNull(end.sprite);
         Assert.Contains(NotificationManager.Type.ShipReady, Object.FindObjectOfType<NotificationManager>().activeNotifications);
         foreach (var name in new[] { "Jacob", "John", "Juliett" })
@@ -215,7 +217,9 @@ public class NeedsTests : GameTest
             Assert.True(Host.Click("Player_" + name + "/Selector/Canvas/FlyAway/FlyAway"));
         }
         Colonist("John").EatLevel = 0; // from now on nobody dies of needs
-        Host.Wait(20);
+        Host.Wait(1);
+        Assert.False(Colonist("John").isDead);
+        Host.Wait(19);
         Assert.Equal("Outro", SceneManager.GetActiveScene().name);
         Assert.True(Unlocked(GameServicesManager.AchievementsID.sundayTrip));
         Assert.Empty(EngineHost.Errors);

@@ -136,20 +136,6 @@ public static class SceneKit
         throw new MissingFieldException(target.GetType().Name, field);
     }
 
-    /// <summary>Reads a field (public or private, declared here or on a base class).</summary>
-    public static object Get(object target, string field)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, Fields | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                return info.GetValue(target);
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
-
     /// <summary>
     /// Gives every serialized field of the component that is still empty a blank placeholder: a
     /// sprite, clip, material or texture, or a component of its type on a fresh child object (an

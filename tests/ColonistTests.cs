@@ -89,7 +89,7 @@ public class ColonistTests : GameTest
         Order("John", "WorkFood");
         Assert.True(Until(() => john.foodCount > 0));
         Assert.Equal("LabTerminal", Parent(john.TargetNode));
-        Assert.True((bool)SceneKit.Get(Plants.Instance, "plantsGrown"));
+        Assert.True(Plays("Plants", "showPlants"));
         GameManager.LabTerminal.IsBroken = true;
         float load = john.foodCount;
         Host.Wait(3);
@@ -192,8 +192,8 @@ public class ColonistTests : GameTest
         Assert.Equal("Capsule_0", Parent(jacob.TargetNode));
         Assert.Equal("Capsule_1", Parent(Colonist("Kate").TargetNode));
         Assert.True(Until(() => jacob.isHealing));
-        Assert.Equal("front_1", SceneKit.Get(capsule, "currentAnimNameFront"));
-        Assert.True(Until(() => (string)SceneKit.Get(capsule, "currentAnimNameFront") == "front_2"));
+        Assert.Equal("front_1", capsule.currentAnimNameFront);
+        Assert.True(Until(() => capsule.currentAnimNameFront == "front_2"));
         Assert.Equal("CapsuleQueue", Parent(john.TargetNode));
         Assert.True(Until(() => jacob.CurrentAction != Player.Action.Rest, 90));
         Assert.Equal(1f, jacob.RestLevel);

@@ -22,7 +22,6 @@ public class DeviceTests : GameTest
     /// <summary>Holds once the game clock has reached that minute.</summary>
     static System.Func<bool> Clock(float minute) => () => GameManager.GameTime >= minute;
     static void Fast() => Host.Click("GameUi/TopBar/FastForwardButton");
-    static bool Plays(string path, string state) => SceneKit.Find(path).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
     static TextMeshProUGUI Cost(string device) => SceneKit.Find(device + "/Selector/Canvas/actionCostMesh").GetComponent<TextMeshProUGUI>();
 
     /// <summary>Opens the device's popup (the camera zoomed in), shows the cost, presses the action.</summary>
@@ -192,10 +191,10 @@ public class DeviceTests : GameTest
         Assert.Empty(EngineHost.Errors);
     }
 
-    /// <summary>Power as the capsules, fridge, lab terminal and weather station hold it.</summary>
+    /// <summary>Power as the capsules and weather station hold it and the fridge and lab terminal lights show it.</summary>
     static bool[] Powered() => Object.FindObjectsOfType<Capsule>().Select(c => c.gotPower)
-        .Append((bool)SceneKit.Get(GameManager.FoodContainer, "gotPower"))
-        .Append((bool)SceneKit.Get(GameManager.LabTerminal, "gotPower"))
+        .Append(!Plays("Fridge/lightAnimator", "fridgeLightNoPower"))
+        .Append(!Plays("LabTerminal/lightAnimator", "labTerminalLightNoPower"))
         .Append(GameManager.WeatherStation.GotPower).ToArray();
 
     [Fact]

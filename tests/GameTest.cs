@@ -107,6 +107,12 @@ public abstract class GameTest : IDisposable
         return SceneKit.Find(path) is GameObject go && go.activeInHierarchy;
     }
 
+    /// <summary>Whether the animator at that path plays that state.</summary>
+    protected static bool Plays(string path, string state)
+    {
+        return SceneKit.Find(path).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+    }
+
     protected static void Click(params string[] paths)
     {
         foreach (var path in paths)

@@ -80,7 +80,7 @@ public class StoryTests : GameTest
         });
         var station = GameManager.WeatherStation;
         Assert.Equal(-22f, station.CurrentTemperature);
-        Assert.Equal(2f / 30f, ((SpriteRenderer)Get(station, "darkSkySprite")).color.a, 3);
+        Assert.Equal(2f / 30f, Alpha("WeatherStation/darkSkySprite"), 3);
         Assert.Equal(0f, Alpha(Night));
         Assert.Equal(0f, Alpha("WeatherStationLight"));
         Host.Wait(3);

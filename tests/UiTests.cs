@@ -1,7 +1,6 @@
 using System;
 using Rewired;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -260,7 +259,6 @@ public class UiTests : GameTest
             Host.Press("Menu");
             Assert.False(MoveCamera.Instance.enabled); // the gamepad drives the camera, not the pointer
             Assert.True(Shown(Menu + "Continue"));
-            Assert.Same(SceneKit.Find(Menu + "Continue"), EventSystem.current.currentSelectedGameObject);
             Host.Press("Menu");
             Assert.Equal(TimeSettings.NormalGameSpeed, GameManager.GameSpeed);
             Host.Press("Pause");

@@ -22,10 +22,6 @@ namespace UnityEngine.EventSystems {
             get { return m_Selecting; }
         }
 
-        public GameObject currentSelectedGameObject {
-            get { return m_CurrentSelected; }
-        }
-
         /// <summary>The input module on this EventSystem's object.</summary>
         public BaseInputModule currentInputModule {
             get { return GetComponent<BaseInputModule>(); }

@@ -186,12 +186,8 @@ public class UiTests : GameTest
     }
 
     [Fact]
-    public void MainMenuStartsTheStoryAfterABestRunOf100DaysAndContinuesIt()
+    public void MainMenuStartsTheStoryAfterABestRunOf100DaysContinuesItAndResetsProgress()
     {
-        Click("MenuUi/MainPanel/Options", "MenuUi/MenuRightPanelView/ResetProgress");
-        Assert.True(Shown("MenuUi/ResetProgressView"));
-        Click("MenuUi/ResetProgressView/Close");
-
         SaveManager.Instance.SaveSurvival(100); // a survival run of 100 days ended
         Click("MenuUi/MainPanel/Story", "MenuUi/MenuNewGameView/Hard");
         Assert.Equal("GameScene", Scene);

@@ -43,6 +43,7 @@ public static partial class Scenes
             var t = tree.AddComponent<Tree>();
             Set(t, "containerIndex", i);
             Set(t, "maxCapacity", 30);
+            Set(t, "unlimitedResources", i == 0); // the farthest never runs out: a wood trip needs one tree with stock
             Fill(Set(t, "m_resourcesCount", 30));
         }
         World.Node("Ship", null, -52f, y, Node.Type.Ship);
@@ -238,6 +239,7 @@ public static partial class Scenes
             var w = heap.AddComponent<Wastes>();
             Set(w, "containerIndex", i);
             Set(w, "maxCapacity", 40);
+            Set(w, "unlimitedResources", i == 5); // the farthest never runs out, as with the trees
             Fill(Set(w, "m_resourcesCount", 40));
         }
 

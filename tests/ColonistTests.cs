@@ -118,6 +118,18 @@ public class ColonistTests : GameTest
     }
 
     [Fact]
+    public void EmptiedTreesAndHeapsLeaveTheFarthestOfEachForWork()
+    {
+        Array.ForEach(Object.FindObjectsOfType<Tree>(), t => t.ResourcesCount = 0);
+        Array.ForEach(Object.FindObjectsOfType<Wastes>(), w => w.ResourcesCount = 0);
+        Order("Jacob", "WorkWood");
+        Order("Juliett", "WorkElectro");
+        Assert.Equal("Tree_0", Parent(Colonist("Jacob").TargetNode));
+        Assert.Equal("Wastes_5", Parent(Colonist("Juliett").TargetNode));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void BatteryWorkGoesInAndOutThroughThePlantsDoorChargesAndRepairsTheBrokenPlantForFree()
     {
         Player kate = Colonist("Kate");

@@ -81,17 +81,6 @@ public static partial class Scenes
             World.Area("HeatZone_" + i, null, -18f + 12f * i, y, 12f, 6f, "heatZone");
         }
 
-        var wood = Obj("WoodContainer", null, -21f, y);
-        World.Node("Node", wood.transform, 0, 0, Node.Type.WoodDump);
-        var woodContainer = wood.AddComponent<WoodResourcesContainer>();
-        World.Levels(woodContainer);
-        Set(woodContainer, "glassScaleOnLevel", new[] { Vector3.one, Vector3.one, Vector3.one, Vector3.one });
-        Set(woodContainer, "maxWoodLevelY", 1f);
-        Fill(woodContainer);
-        World.Glitch(wood.transform);
-        World.Popup<WoodWorldSpaceCanvas>(wood.transform, "Description/woodContainer", c => c.HandleButtonPress);
-        World.Entity(wood, GameplayEntity.EntityType.AllwaysSelectable);
-
         var furnace = Obj("Furnace", null, -17f, y);
         furnace.AddComponent<Animator>();
         furnace.AddComponent<Furnace>();
@@ -137,6 +126,19 @@ public static partial class Scenes
             Set(canvas, "heater", h);
             World.Entity(heater, GameplayEntity.EntityType.SelectableOnlyWhenBroken);
         }
+
+        // The wood container starts after the heaters have loaded their heat, so its furnace-off
+        // event at load cools the saved heat.
+        var wood = Obj("WoodContainer", null, -21f, y);
+        World.Node("Node", wood.transform, 0, 0, Node.Type.WoodDump);
+        var woodContainer = wood.AddComponent<WoodResourcesContainer>();
+        World.Levels(woodContainer);
+        Set(woodContainer, "glassScaleOnLevel", new[] { Vector3.one, Vector3.one, Vector3.one, Vector3.one });
+        Set(woodContainer, "maxWoodLevelY", 1f);
+        Fill(woodContainer);
+        World.Glitch(wood.transform);
+        World.Popup<WoodWorldSpaceCanvas>(wood.transform, "Description/woodContainer", c => c.HandleButtonPress);
+        World.Entity(wood, GameplayEntity.EntityType.AllwaysSelectable);
 
         // Capsules: the queue waits left of them, leavers step out right of them.
         var capsuleQueue = World.Node("CapsuleQueue", null, 13f, y, Node.Type.CapsuleQueue);

@@ -64,6 +64,23 @@ public class DeviceTests : GameTest
     }
 
     [Fact]
+    public void ShelterHeatSavedWithTheFurnaceEmptyComesBackWithTheWarning()
+    {
+        StartSurvival();
+        Assert.True(Host.Click("GameUi/TopBar/MenuButton"));
+        Assert.True(Host.Click("GameUi/ExitGameView/SaveAndMenu"));
+        var save = SaveManager.Instance.SaveData.gameData;
+        save.WoodContainer.resourcesCount = 0;
+        System.Array.ForEach(save.Heater, h => h.heatLevelInSection = 0.287f);
+        SaveManager.Instance.SaveGame();
+        Assert.True(Host.Click("MenuUi/MainPanel/Survival"));
+        Host.Wait(2f);
+        Assert.InRange(GameManager.AvarageShelterHeat, 0.2f, 0.287f);
+        Assert.True(Shown("ColdShelterNotification/Canvas"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void BrokenHeaterCoolsItsSectionUntilItsRepairEnds()
     {
         StartSurvival();

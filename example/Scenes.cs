@@ -9,7 +9,7 @@
 //              GameUi/ContainerButtons/Wood | Food | Electro | Battery (jump to it), .../Wood/Buy | Food/Buy | Electro/Buy
 //              GameUi/CharactersPanel/Container/Anna .. Richard (jump to a colonist)
 //              GameUi/ExitGameView/Continue | Shop | Help | SaveAndMenu | BackToMenu | Close
-//              GameUi/HelpView/Switch | Close,  GameUi/TutorialPopup/Close
+//              GameUi/HelpView/Switch | Close,  GameUi/ShopView/Close,  GameUi/TutorialPopup/Close
 //              GameUi/BuyResourcesPopup/VideoAd | Purchase | Close,  GameUi/KillPopup/Yes | No,  GameUi/RevivePopup/Yes | No
 //   GameOver, GameOverSurvival, Outro:  GameOverUi/BackToMenu, OutroUi/BackToMenu
 using System;
@@ -373,6 +373,12 @@ public static partial class Scenes
         MenuButton("Close", exit, "CloseView", "Menu/back");
 
         BuildHelpView(ui);
+
+        // The shop, as the main menu has it (billing's stand-in view), shown for ShopView alone.
+        var shop = Canvas("ShopView", ui);
+        Label("Title", shop, "Menu/menuShop");
+        MenuButton("Close", shop, "CloseView", "Menu/back");
+        Set(Obj<MenuManager>("MenuManager"), "views", new[] { new MenuManager.View { type = ViewList.ViewType.ShopView, view = shop.gameObject } });
 
         var buy = Canvas("BuyResourcesPopup", ui);
         var buyPopup = buy.gameObject.AddComponent<BuyResourcesPopup>();

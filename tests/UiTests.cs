@@ -77,8 +77,13 @@ public class UiTests : GameTest
         Click(Menu + "Continue");
         Assert.False(Shown(Menu + "Continue"));
         Assert.Equal(TimeSettings.NormalGameSpeed, GameManager.GameSpeed);
-        Click(Bar + "MenuButton", Menu + "Shop"); // the shop is the billing service's: nothing opens
+        Click(Bar + "MenuButton", Menu + "Shop"); // billing's stand-in view, the game still paused
         Assert.False(Shown(Menu + "Continue"));
+        Assert.True(Shown("GameUi/ShopView"));
+        Assert.Equal(0f, GameManager.GameSpeed);
+        Click("GameUi/ShopView/Close");
+        Assert.False(Shown("GameUi/ShopView"));
+        Assert.Equal(TimeSettings.NormalGameSpeed, GameManager.GameSpeed);
 
         Host.Wait(30f);
         float time = GameManager.GameTime;

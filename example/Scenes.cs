@@ -9,7 +9,7 @@
 //              GameUi/ContainerButtons/Wood | Food | Electro | Battery (jump to it), .../Wood/Buy | Food/Buy | Electro/Buy
 //              GameUi/CharactersPanel/Container/Anna .. Richard (jump to a colonist)
 //              GameUi/ExitGameView/Continue | Shop | Help | SaveAndMenu | BackToMenu | Close
-//              GameUi/HelpView/Switch | Close,  GameUi/ShopView/Close,  GameUi/TutorialPopup/Close
+//              GameUi/HelpView/Switch | Close,  GameUi/ShopView/Close,  GameUi/TutorialPopup/Left | Right | Close
 //              GameUi/BuyResourcesPopup/VideoAd | Purchase | Close,  GameUi/KillPopup/Yes | No,  GameUi/RevivePopup/Yes | No
 //   GameOver, GameOverSurvival, Outro:  GameOverUi/BackToMenu, OutroUi/BackToMenu
 using System;
@@ -406,33 +406,40 @@ public static partial class Scenes
         Label("Label", Button("No", revive, revivePopup.OnClickNo).transform, "Menu/no");
     }
 
-    /// <summary>The tutorial: its manager, and the popup with one page a step and a close button.</summary>
+    /// <summary>
+    /// The tutorial: its manager, and the popup with a viewport a step holding its pages (the
+    /// first one shown), the arrows that turn them and a close button.
+    /// </summary>
     static void BuildTutorial(Transform ui)
     {
         var popup = Canvas("TutorialPopup", ui);
         var tutorialPopup = popup.gameObject.AddComponent<TutorialPopup>();
         var scroll = Ui<MagneticScrollRect>("Scroll", popup);
         tutorialPopup.magneticScroll = scroll;
-        Set(tutorialPopup, "buttonLeft", Button("Left", popup, null).gameObject);
-        Set(tutorialPopup, "buttonRight", Button("Right", popup, null).gameObject);
+        Set(tutorialPopup, "buttonLeft", Button("Left", popup, scroll.PreviousPage).gameObject);
+        Set(tutorialPopup, "buttonRight", Button("Right", popup, scroll.NextPage).gameObject);
         Set(tutorialPopup, "indexTable", Ui("Index", popup));
         Button("Close", popup, tutorialPopup.OnTutorialCloseClicked);
 
         var manager = Obj<TutorialManager>("TutorialManager");
         Set(manager, "tutorialPopup", tutorialPopup);
-        var pages = new[]
+        // Pages a step; the terms of a step with more than one are numbered from 1.
+        var steps = new[]
         {
-            ("vpNavi", "Navigation", "tutorial_navigation1"), ("vpReso", "Resources", "tutorial_resources1"),
-            ("vpChar", "Character", "tutorial_character1"), ("vpColdOut", "ColdOutside", "tutorial_coldOutside1"),
-            ("vpBadCond", "BadCondition", "tutorial_badCondition"), ("vpPowerpl", "PowerplantBroken", "tutorial_powerplantBroken"),
-            ("vpObjBrok", "ObjectBroken", "tutorial_objectBroken"), ("vpUpgr", "Upgrade", "tutorial_upgrade"),
-            ("vpColdIns", "ColdInside", "tutorial_coldInside"),
+            ("vpNavi", "Navigation", "tutorial_navigation", 2), ("vpReso", "Resources", "tutorial_resources", 5),
+            ("vpChar", "Character", "tutorial_character", 4), ("vpColdOut", "ColdOutside", "tutorial_coldOutside", 2),
+            ("vpBadCond", "BadCondition", "tutorial_badCondition", 1), ("vpPowerpl", "PowerplantBroken", "tutorial_powerplantBroken", 1),
+            ("vpObjBrok", "ObjectBroken", "tutorial_objectBroken", 1), ("vpUpgr", "Upgrade", "tutorial_upgrade", 1),
+            ("vpColdIns", "ColdInside", "tutorial_coldInside", 1),
         };
-        foreach (var (field, name, term) in pages)
+        foreach (var (field, name, term, pages) in steps)
         {
-            var page = Ui(name, scroll.transform, false);
-            Label("Text", page.transform, "Tutorial/" + term);
-            Set(manager, field, page.GetComponent<RectTransform>());
+            var viewport = Ui(name, scroll.transform, false);
+            for (int i = 1; i <= pages; i++)
+            {
+                Label("Text", Ui("Page" + i, viewport.transform, i == 1).transform, "Tutorial/" + term + (pages > 1 ? i.ToString() : ""));
+            }
+            Set(manager, field, viewport.GetComponent<RectTransform>());
         }
     }
 

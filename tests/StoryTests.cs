@@ -298,6 +298,19 @@ public class StoryTests : GameTest
     }
 
     [Fact]
+    public void TutorialArrowsTurnTheStepsPages()
+    {
+        StartSurvival();
+        Assert.True(Until(() => Find(Tut).activeSelf, 35));
+        Click(Tut + "/Right");
+        Assert.Contains("Tutorial/tutorial_navigation2", Host.Screen());
+        Assert.DoesNotContain("Tutorial/tutorial_navigation1", Host.Screen());
+        Click(Tut + "/Left");
+        Assert.Contains("Tutorial/tutorial_navigation1", Host.Screen());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void SurvivalShowsTheDayBannerWithItsGongAndDropsTheStoryOnlyObjects()
     {
         SkipTutorial();

@@ -36,6 +36,7 @@ public static class Program
                 break;
             }
         }
+        Application.Quit(); // quit, or the end of input: the application quits
         return 0;
     }
 

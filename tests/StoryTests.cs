@@ -311,6 +311,20 @@ public class StoryTests : GameTest
     }
 
     [Fact]
+    public void TutorialPagesSeenStaySeenAfterTheGameQuits()
+    {
+        StartSurvival();
+        Assert.True(Until(() => Find(Tut).activeSelf, 35));
+        Click(Tut + "/Close");
+        Click("GameUi/TopBar/MenuButton");
+        Click("GameUi/ExitGameView/BackToMenu");
+        Click("MenuUi/MainPanel/Exit");
+        Assert.Empty(EngineHost.Errors);
+        EngineHost.Reset(); // the next start reads the preferences from disk
+        Assert.Equal(1, PlayerPrefs.GetInt("tutNav", 0));
+    }
+
+    [Fact]
     public void SurvivalShowsTheDayBannerWithItsGongAndDropsTheStoryOnlyObjects()
     {
         SkipTutorial();

@@ -148,12 +148,14 @@ namespace UnityEngine {
             }
         }
 
+        /// <summary>The application quits: PlayerPrefs are written, as the engine does, and the host stops.</summary>
         public static void Quit() {
+            PlayerPrefs.Save();
             QuitRequested = true;
         }
     }
 
-    /// <summary>Int preferences kept in a small file in persistentDataPath, loaded on first use.</summary>
+    /// <summary>Int preferences kept in a small file in persistentDataPath, loaded on first use, written by Save and at quit.</summary>
     public static class PlayerPrefs {
         private const string FileName = "playerprefs.txt";
         private static Dictionary<string, int> s_values;

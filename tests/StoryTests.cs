@@ -229,14 +229,18 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void StoryGlitchesPlayByDayRange()
+    public void StoryGlitchesPlayByDayRangeWhereTheCameraLooks()
     {
         SkipTutorial();
         LoadStory(At(7, 12));
         Click(Fast);
         int[] seen = null;
-        Assert.True(Until(() => (seen = Enumerable.Range(0, 10).Where(i => Shown("StoryGlitchManager/StoryGlitch_" + i + "/Glitch")).ToArray()).Length > 0, 20));
-        Assert.All(seen, i => Assert.InRange(i, 0, 4)); // days 7 to 13: the first five only
+        Func<bool> played = () => (seen = Enumerable.Range(0, 10).Where(i => Shown("StoryGlitchManager/StoryGlitch_" + i + "/Glitch")).ToArray()).Length > 0;
+        Assert.False(Until(played, 30)); // the view at x 0 holds none of the first five (x -70 to -14)
+        Click("GameUi/ContainerButtons/Wood"); // to x -19.5, then zoomed out: x -32 to -7
+        Host.Pinch(0.5f);
+        Assert.True(Until(played, 100));
+        Assert.All(seen, i => Assert.InRange(i, 3, 4)); // days 7 to 13: the first five only, in view
         Assert.Empty(EngineHost.Errors);
     }
 

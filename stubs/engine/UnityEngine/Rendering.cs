@@ -12,9 +12,20 @@ namespace UnityEngine {
 
         public int sortingOrder { get; set; }
 
-        /// <summary>Active and enabled (there is no real view frustum).</summary>
+        /// <summary>
+        /// Active, enabled and within the main camera's view: orthographicSize up and down from the
+        /// camera, that times aspect sideways (a placeholder has no size: its bounds are its position).
+        /// </summary>
         public bool isVisible {
-            get { return enabled && gameObject.activeInHierarchy; }
+            get {
+                Camera camera = Camera.main;
+                if (!enabled || !gameObject.activeInHierarchy || camera == null) {
+                    return false;
+                }
+                Vector3 at = transform.position, view = camera.transform.position;
+                return Mathf.Abs(at.x - view.x) <= camera.orthographicSize * camera.aspect
+                    && Mathf.Abs(at.y - view.y) <= camera.orthographicSize;
+            }
         }
 
         public Material sharedMaterial {

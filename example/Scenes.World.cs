@@ -330,7 +330,7 @@ public static partial class Scenes
         /// <summary>
         /// The clickable sprite (Selector, at the object's origin: the popups move it back to 0) and
         /// its world-space popup: Selector/Canvas with the pointer-over forwarder and, when the popup
-        /// has an action, Canvas/Buttons/Action wired to it.
+        /// has an action, Canvas/Buttons/Action wired to it and the action's cost beside it.
         /// </summary>
         public static T Popup<T>(Transform owner, string hint, Func<T, UnityAction> action) where T : ASelectableCanvas
         {
@@ -348,6 +348,7 @@ public static partial class Scenes
                 var section = Rect(Obj("Buttons", canvasObject.transform));
                 Hover(ButtonTo("Action", section.transform, () => action(canvas)()).gameObject, SelectableButton.Element.ActionButton);
                 Set(canvas = canvasObject.AddComponent<T>(), "buttonSection", section.gameObject);
+                Set(canvas, "actionCostMesh", Text("actionCostMesh", section.transform)); // hidden with the buttons
             }
             else
             {

@@ -22,7 +22,7 @@ public class DeviceTests : GameTest
     /// <summary>Holds once the game clock has reached that minute.</summary>
     static System.Func<bool> Clock(float minute) => () => GameManager.GameTime >= minute;
     static void Fast() => Host.Click("GameUi/TopBar/FastForwardButton");
-    static TextMeshProUGUI Cost(string device) => SceneKit.Find(device + "/Selector/Canvas/actionCostMesh").GetComponent<TextMeshProUGUI>();
+    static TextMeshProUGUI Cost(string device) => SceneKit.Find(device + "/Selector/Canvas/Buttons/actionCostMesh").GetComponent<TextMeshProUGUI>();
 
     /// <summary>Opens the device's popup (the camera zoomed in), shows the cost, presses the action.</summary>
     static void Act(string device)

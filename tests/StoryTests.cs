@@ -170,6 +170,8 @@ public class StoryTests : GameTest
         Assert.True(Unlocked(Ach.weatherForecast));
         Host.Wait(0.2f);
         Assert.True(Shown(popup + "/Days/Day 4"));
+        Host.Wait(1f); // the refreshed popup's cost comes after a second: none at the top level
+        Assert.DoesNotMatch("WeatherStation/.*actionCostMesh", Host.Screen());
         Assert.Empty(EngineHost.Errors);
     }
 

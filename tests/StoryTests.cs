@@ -304,7 +304,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void TutorialArrowsTurnTheStepsPages()
+    public void TutorialArrowsTurnTheStepsPagesAndPagesSeenStaySeenAfterTheGameQuits()
     {
         StartSurvival();
         Assert.True(Until(() => Find(Tut).activeSelf, 35));
@@ -313,14 +313,6 @@ public class StoryTests : GameTest
         Assert.DoesNotContain("Tutorial/tutorial_navigation1", Host.Screen());
         Click(Tut + "/Left");
         Assert.Contains("Tutorial/tutorial_navigation1", Host.Screen());
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
-    public void TutorialPagesSeenStaySeenAfterTheGameQuits()
-    {
-        StartSurvival();
-        Assert.True(Until(() => Find(Tut).activeSelf, 35));
         Click(Tut + "/Close");
         Click("GameUi/TopBar/MenuButton");
         Click("GameUi/ExitGameView/BackToMenu");

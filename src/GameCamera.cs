@@ -28,6 +28,7 @@ public class GameCamera : MonoBehaviour {
     Camera m_Camera;
     Vector3 m_CameraLocalPosition;
     bool m_IsQuake;
+    Coroutine m_FocusRoutine;
 
     public static GameCamera Instance {
         get {
@@ -89,10 +90,13 @@ public class GameCamera : MonoBehaviour {
     }
 
     /// <summary>
-    /// Glides the rig to the given x (gamepad snap to an entity).
+    /// Glides the rig to the given x (gamepad snap to an entity); a new call replaces a running one.
     /// </summary>
     public void MoveToFocus(float xPosition) {
-        StartCoroutine(MoveToFocusRoutine(xPosition));
+        if (m_FocusRoutine != null) {
+            StopCoroutine(m_FocusRoutine);
+        }
+        m_FocusRoutine = StartCoroutine(MoveToFocusRoutine(xPosition));
     }
 
     /// <summary>
@@ -113,5 +117,6 @@ public class GameCamera : MonoBehaviour {
         }
 
         IsMovingToFocus = false;
+        m_FocusRoutine = null;
     }
 }

@@ -298,6 +298,18 @@ public class UiTests : GameTest
     }
 
     [Fact]
+    public void AHeldSnapButtonSnapsEachFrameAndTheLastGlideEnds()
+    {
+        StartRun(); // the crew walks by the camera: a snap's target may be one of them
+        ReInput.SetButton("NextObject", true);
+        Host.Wait(1.3f);
+        ReInput.SetButton("NextObject", false);
+        Host.Wait(3f);
+        Assert.False(GameCamera.Instance.IsMovingToFocus);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void PlatformSettersFpsCounterParallaxAndClouds()
     {
         StartRun();

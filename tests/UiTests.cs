@@ -290,22 +290,35 @@ public class UiTests : GameTest
         }
         finally
         {
-            Input.SetMousePosition(new Vector3(5, 5, 0)); // the mouse takes over again
-            Host.Frame();
+            MouseTakesOver();
         }
         Assert.True(MoveCamera.Instance.enabled);
         Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>The mouse moves, so it takes over again (the input mode is kept in a static).</summary>
+    static void MouseTakesOver()
+    {
+        Input.SetMousePosition(new Vector3(5, 5, 0));
+        Host.Frame();
     }
 
     [Fact]
     public void AHeldSnapButtonSnapsEachFrameAndTheLastGlideEnds()
     {
         StartRun(); // the crew walks by the camera: a snap's target may be one of them
-        ReInput.SetButton("NextObject", true);
-        Host.Wait(1.3f);
-        ReInput.SetButton("NextObject", false);
-        Host.Wait(3f);
-        Assert.False(GameCamera.Instance.IsMovingToFocus);
+        try
+        {
+            ReInput.SetButton("NextObject", true);
+            Host.Wait(1.3f);
+            ReInput.SetButton("NextObject", false);
+            Host.Wait(3f);
+            Assert.False(GameCamera.Instance.IsMovingToFocus);
+        }
+        finally
+        {
+            MouseTakesOver();
+        }
         Assert.Empty(EngineHost.Errors);
     }
 

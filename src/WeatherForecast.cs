@@ -25,12 +25,16 @@ public class WeatherForecast
     /// </summary>
     public static void Create(int days)
     {
-        // Storm index restarts at 0 on every call, so storms are matched against StormList from
-        // the first entry each time.
         int stormIndex = 0;
         if (Forecast == null)
         {
             Forecast = new List<Weather>();
+        }
+        // Days and storms continue after the last day already in the list.
+        int end = Forecast.Count + days;
+        while (stormIndex < WeatherSettings.StormList.Count && WeatherSettings.StormList[stormIndex].StormDay <= Forecast.Count)
+        {
+            stormIndex++;
         }
 
         Difficulty.Level difficulty = SaveManager.Instance.SaveData.gameData.difficulty;
@@ -59,9 +63,9 @@ public class WeatherForecast
                                      Random.Range(WeatherSettings.FirstDayMinTemp, WeatherSettings.FirstDayMaxTemp) - difficultyTemp, 0));
         }
 
-        // The loop starts at index 1 and reads Forecast[i - 1], so it relies on the list holding
-        // at least i entries when each day is added.
-        for (int i = 1; i < days; i++)
+        // The loop starts after the last day and reads Forecast[i - 1], so it relies on the list
+        // holding i entries when each day is added.
+        for (int i = Forecast.Count; i < end; i++)
         {
             // A storm adds two days at once, the storm and the day after, so i is advanced an
             // extra step to skip over the second one.

@@ -27,6 +27,7 @@ public class WeatherStationLight : MonoBehaviour
     void Awake ()
 	{
         light = GetComponent<SpriteRenderer>();
+        spriteColor = light.color;
 	}
 
     /// <summary>
@@ -39,10 +40,11 @@ public class WeatherStationLight : MonoBehaviour
         else
             targetAlfa = 0f;
 
+        // A new change replaces a fade still running.
+        StopCoroutine("SetSpriteVisibilityRoutine");
         if (instantChange == true)
         {
-            // spriteColor starts as default black with alpha 0, so writing it replaces the
-            // renderer's colour and not only its alpha.
+            // spriteColor holds the renderer's own colour, so only its alpha changes.
             spriteColor.a = targetAlfa;
             light.color = spriteColor;
         }
@@ -58,9 +60,8 @@ public class WeatherStationLight : MonoBehaviour
         float timer = 0.0f;
         float start = light.color.a;
 
-        // The start == targetAlfa condition keeps this loop running once the target already equals
-        // the starting alpha.
-        while (timer <= time || start == targetAlfa)
+        // Nothing to fade once the target already equals the starting alpha.
+        while (timer <= time && start != targetAlfa)
         {
             spriteColor.a = Mathf.Lerp(start, targetAlfa, timer / time);
             timer += TimeSettings.ChangeDayNightSpeed * Time.deltaTime * GameManager.GameSpeed * GameManager.FastForwardSpeed;

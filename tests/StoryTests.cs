@@ -82,7 +82,7 @@ public class StoryTests : GameTest
         Assert.Equal(-22f, station.CurrentTemperature);
         Assert.Equal(2f / 30f, Alpha("WeatherStation/darkSkySprite"), 3);
         Assert.Equal(0f, Alpha(Night));
-        Assert.Equal(0f, Alpha("WeatherStationLight"));
+        Assert.Equal(new Color(1, 1, 1, 0), Find("WeatherStationLight").GetComponent<SpriteRenderer>().color);
         Host.Wait(3);
         Assert.False(station.IsDay);
         Assert.True(Alpha(Night) > 0 && Alpha("WeatherStationLight") > 0);
@@ -126,6 +126,8 @@ public class StoryTests : GameTest
         Reload(At(7, 12));
         Assert.Equal(temps, WeatherForecast.Forecast.Take(10).Select(d => d.Temperature));
         Assert.True(WeatherForecast.Forecast.Count > 7 + 5);
+        Assert.Equal(Enumerable.Range(0, WeatherForecast.Forecast.Count), WeatherForecast.Forecast.Select(d => d.StartTimeDay));
+        Assert.Equal(W.Storm, WeatherForecast.Forecast[WeatherSettings.StormList[1].StormDay - 1].type[0]);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -83,6 +83,8 @@ public class GlitchActivator : MonoBehaviour
             var player = other.gameObject.GetComponent<Player>();
             if (!PlayerNearby.Contains(player))
                 PlayerNearby.Add(player);
+            // The check routine takes over the decay from the one started at the last exit.
+            StopCoroutine("DecreaseSymmetryLevelRoutine");
             // A single check routine serves every player; it ends when the list empties.
             if (!checkRoutineRunning) StartCoroutine("CheckNearbyPlayerRoutine");
         }
@@ -97,14 +99,20 @@ public class GlitchActivator : MonoBehaviour
             if (PlayerNearby.Contains(player))
             {
                 PlayerNearby.Remove(player);
-                if (IParent == null) return;
+                if (IParent == null || PlayerNearby.Count > 0) return;
 
                 // Keeps decaying damage after the last player leaves, since the check routine
-                // stops when the list empties; it also starts on each exit, so several can run
-                // side by side.
+                // stops when the list empties.
                 StartCoroutine("DecreaseSymmetryLevelRoutine");
             }
         }
+    }
+
+    private void OnDisable()
+    {
+        // Disabling stops the routines, so they start anew when players come again.
+        checkRoutineRunning = false;
+        glitchActive = false;
     }
 
     private void OnDestroy()

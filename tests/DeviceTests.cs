@@ -324,11 +324,28 @@ public class DeviceTests : GameTest
         Fast();
         Host.Wait(1f);
         var john = Colonist("John"); // at the lab terminal
+        var lab = GameManager.LabTerminal;
+        lab.SymmetryLevel = 0.5f;
+        var at = john.transform.position;
+        for (int i = 0; i < 3; i++) // each exit and return: the lab decays once all the same
+        {
+            john.transform.position = at + new Vector3(10, 0, 0);
+            Host.Frame();
+            john.transform.position = at;
+            Host.Frame();
+        }
+        float before = lab.SymmetryLevel;
+        Host.Wait(2f);
+        Assert.InRange(before - lab.SymmetryLevel, 0.001f * 2 * GameManager.FastForwardSpeed * 0.9f, 0.001f * 2 * GameManager.FastForwardSpeed * 1.1f);
+        var area = SceneKit.Find("LabTerminal/GlitchArea"); // disabled with John inside, it works again
+        area.SetActive(false);
+        Host.Frame();
+        area.SetActive(true);
         john.RestLevel = 0.4f; // feeling bad holds his symmetry at 1
         john.SymmetryLevel = 1f;
-        GameManager.LabTerminal.SymmetryLevel = 0.995f;
+        lab.SymmetryLevel = 0.995f;
         Host.Wait(10f);
-        Assert.True(GameManager.LabTerminal.IsBroken);
+        Assert.True(lab.IsBroken);
         Assert.Empty(EngineHost.Errors);
     }
 

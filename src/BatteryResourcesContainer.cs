@@ -221,6 +221,8 @@ public class BatteryResourcesContainer : MonoBehaviour {
 			{
 				isUpgrading = false;
 				CurrentLevel += 1;
+				// Set again so the bar shows the fill of the larger capacity.
+				ResourcesCount = ResourcesCount;
 				ApplicationEvents.OnWorldSpaceCanvasUpdate.Invoke ();
 				AudioManager.Instance.SetPositionAndPlay (AudioManager.Instance.game_upgradeDone, gameObject.transform.position);
 				if (CurrentLevel == maxLevel)

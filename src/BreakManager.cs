@@ -170,8 +170,8 @@ public class BreakManager : MonoBehaviour
             {
                 yield return new WaitForSeconds(4f / GameManager.FastForwardSpeed); // every 4 seconds check if it is time to break something
 
-                // A roll happens at most once per hour change, because BreakRandom resets
-                // checkHour.
+                // A roll happens at most once per hour change, because BreakRandom and a quake's
+                // start reset checkHour.
                 if (GameManager.HourOfDay != checkHour)
                 {
                     // Nothing breaks on day 0.
@@ -244,6 +244,8 @@ public class BreakManager : MonoBehaviour
     {
         // Set at the start so the cooldown runs even while this quake plays.
         lastQuake = GameManager.GameTime;
+        // The hour's roll is this quake's, so the hourly check makes no second one meanwhile.
+        checkHour = GameManager.HourOfDay;
 
         AudioSource source = AudioManager.Instance.game_earthquake;
 

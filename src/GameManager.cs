@@ -50,13 +50,13 @@ public class GameManager : MonoBehaviour {
 
     public static bool ShipReady {
         get {
-            // The getter always overwrites the cached flag with the saved value, so a value set
-            // through the setter is only seen until the next read.
+            // The saved value is the flag; the setter writes it there too.
             Instance.m_shipReady = SaveManager.Instance.SaveData.gameData.shipReady;
             return Instance.m_shipReady;
         }
         set {
             Instance.m_shipReady = value;
+            SaveManager.Instance.SaveData.gameData.shipReady = value;
         }
     }
 
@@ -427,8 +427,8 @@ public class GameManager : MonoBehaviour {
                     readyPlayers++;
             }
 
-            // If no living players remain, both counts are 0, so this condition also holds.
-            if (playersInArea.Count == readyPlayers) {
+            // With no living players left, the game is over instead.
+            if (playersInArea.Count > 0 && playersInArea.Count == readyPlayers) {
                 EndGameAchievement(playersInArea);
                 SceneLoader.Instance.LoadSceneWithFader("Outro");
             }

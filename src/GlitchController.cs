@@ -60,10 +60,9 @@ public class GlitchController : MonoBehaviour
     {
         glitchActive = true;
         glitchRoutineRunning = true;
-        // The shared glitch material takes this character's texture, so every character using it
-        // sees the last texture assigned.
-        glitchMaterial.SetTexture("_MainTex", defaultTexture);
-        PlayerMesh.material = glitchMaterial;
+        // Each character glitches with its own copy of the glitch material, holding its texture.
+        PlayerMesh.material = new Material(glitchMaterial);
+        PlayerMesh.material.SetTexture("_MainTex", defaultTexture);
 
         AudioManager.Instance.SetPositionAndPlay(AudioManager.Instance.game_playerGlitch[
             UnityEngine.Random.Range(0, AudioManager.Instance.game_playerGlitch.Length)], transform.position);

@@ -188,7 +188,7 @@ public class MonolithGame : MonoBehaviour
             case StoryEvent.Type.MonolithRise4:
                 monolithRisePercent = 1;
                 // coverVisible is set to true so that a save made while the cover moves restores
-                // it to its start position. The routine clears it again at the end.
+                // it to its start position to slide away again. The routine clears it at the end.
                 coverVisible = true;
                 StopCoroutine("HideCoverRoutine");
                 StartCoroutine("HideCoverRoutine");
@@ -257,7 +257,8 @@ public class MonolithGame : MonoBehaviour
 
         Debug.Log("monolith rise time " + (Time.realtimeSinceStartup - start));
         GameCamera.Instance.IsQuake = false;
-        // These lines write back the last interpolated values. They are not the exact targets.
+        monolithPos.y = monolithTargetPosY;
+        weatherStationPos.y = weatherStationTargetPosY;
         monolithObject.transform.localPosition = monolithPos;
         weatherStationObject.transform.localPosition = weatherStationPos;
     }
@@ -274,6 +275,11 @@ public class MonolithGame : MonoBehaviour
         if (coverVisible)
         {
             monolithCoverObject.transform.localPosition = coverPosStart;
+            // Saved while the fourth rise slid it away: it slides away again.
+            if (monolithRisePercent == 1)
+            {
+                StartCoroutine("HideCoverRoutine");
+            }
         }
         else
         {

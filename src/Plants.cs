@@ -99,11 +99,12 @@ public class Plants : MonoBehaviour
 
         AnimatorStateInfo animState = LabBgPlantsAnim.GetCurrentAnimatorStateInfo(0);
         Debug.Log("normalized time: " + animState.normalizedTime);
-        // If the current clip has not finished, the new clip starts at the same normalized point,
-        // so a half-grown plant withers from halfway. A finished clip starts the new one from 0.
+        // If the current clip has not finished, the new clip starts at the complementary point, so
+        // a plant withered by a quarter grows back from three quarters. A finished clip starts the
+        // new one from 0.
         if (animState.normalizedTime < 1)
         {
-            normalizedTime = animState.normalizedTime;
+            normalizedTime = 1 - animState.normalizedTime;
         }
         else
         {
@@ -130,7 +131,7 @@ public class Plants : MonoBehaviour
         Debug.Log("normalized time: " + animState.normalizedTime);
         if (animState.normalizedTime < 1)
         {
-            normalizedTime = animState.normalizedTime;
+            normalizedTime = 1 - animState.normalizedTime;
         }
         else
         {

@@ -88,6 +88,7 @@ public class WoodResourcesContainer : MonoBehaviour, IDamageable
                 {
                     StopCoroutine(burnRoutine);
                 }
+                burnWoodRoutineStarted = false;
                 ApplicationEvents.OnFurnaceNotWorking.Invoke(true);
             }
 

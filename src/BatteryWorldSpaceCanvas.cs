@@ -236,9 +236,11 @@ public class BatteryWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISe
     {
         ShowButtonType();
         ShowActionCost(false);
+        // A pending delayed cost display is dropped, so only the latest refresh shows the cost.
+        StopCoroutine("ShowCostRoutine");
         // StartCoroutine fails on an inactive object, so the delayed cost display is only started
-        // when visible.
-        if (gameObject.activeSelf)
+        // when visible, and only below maxLevel, where there is an upgrade to cost.
+        if (gameObject.activeSelf && !batteryContainer.IsOnMaxLevel)
         {
             // Started by name; HideCanvas cancels it with StopAllCoroutines.
             StartCoroutine("ShowCostRoutine");

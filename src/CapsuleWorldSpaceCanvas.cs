@@ -233,6 +233,8 @@ public class CapsuleWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISe
         // Unlike the battery canvas, the cost view resets before the button image is chosen.
         ShowActionCost(false);
         ShowButtonType();
+        // A pending delayed cost display is dropped, so only the latest refresh shows the cost.
+        StopCoroutine("ShowCostRoutine");
         if (gameObject.activeSelf)
         {
             StartCoroutine("ShowCostRoutine");

@@ -221,14 +221,16 @@ public class ElectroWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISe
     }
 
     /// <summary>
-    /// Shows the plain upgrade sprite first, then the cost after one second. StartCoroutine fails
-    /// on an inactive GameObject, so the coroutine starts only while the popup is shown.
+    /// Shows the plain upgrade sprite first, then the cost after one second, dropping a pending one.
+    /// StartCoroutine fails on an inactive GameObject, so the coroutine starts only while the popup
+    /// is shown, and only below maxLevel, where there is an upgrade to cost.
     /// </summary>
     private void RefreshButton()
     {
         ShowActionCost(false);
         ShowButtonType();
-        if (gameObject.activeSelf)
+        StopCoroutine("ShowCostRoutine");
+        if (gameObject.activeSelf && electroContainer.CurrentLevel < electroContainer.maxLevel)
         {
             StartCoroutine("ShowCostRoutine");
         }

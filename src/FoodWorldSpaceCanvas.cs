@@ -278,7 +278,10 @@ public class FoodWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISelec
     {
         ShowActionCost(false);
         ShowButtonType();
-        if (gameObject.activeSelf)
+        // A pending delayed cost display is dropped, so only the latest refresh shows the cost.
+        StopCoroutine("ShowCostRoutine");
+        // There is a cost to show only for a repair or an upgrade below maxLevel.
+        if (gameObject.activeSelf && (foodContainer.IsBroken || foodContainer.CurrentLevel < foodContainer.maxLevel))
         {
             // Started by name, so it can be stopped with StopCoroutine("ShowCostRoutine").
             StartCoroutine("ShowCostRoutine");

@@ -217,6 +217,8 @@ public class FurnaceWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISe
     {
         ShowActionCost(false);
         ShowButtonType();
+        // A pending delayed cost display is dropped, so only the latest refresh shows the cost.
+        StopCoroutine("ShowCostRoutine");
         if (gameObject.activeSelf)
         {
             StartCoroutine("ShowCostRoutine");

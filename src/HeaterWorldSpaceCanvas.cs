@@ -248,7 +248,8 @@ public class HeaterWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISel
         ShowButtonType();
 
         // Unity refuses to start a coroutine on an inactive object, so the delayed cost is
-        // scheduled only while the pop-up is shown.
+        // scheduled only while the pop-up is shown; a pending one is dropped first.
+        StopCoroutine("ShowCostRoutine");
         if (gameObject.activeSelf)
         {
             StartCoroutine("ShowCostRoutine");

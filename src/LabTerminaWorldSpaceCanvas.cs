@@ -213,12 +213,13 @@ public class LabTerminaWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, 
 	}
 
 	/// <summary>
-	/// Resets to the plain repair icon, then shows the cost again one second later, but only if the
-	/// panel is active.
+	/// Resets to the plain repair icon, drops a pending cost display, then shows the cost again one
+	/// second later, but only if the panel is active.
 	/// </summary>
 	void RefreshButton() {
 		ShowActionCost(false);
 		ShowButtonType();
+		StopCoroutine ("ShowCostRoutine");
 
 		if (gameObject.activeSelf) {
 			// The coroutine is started by name, so renaming ShowCostRoutine needs this string

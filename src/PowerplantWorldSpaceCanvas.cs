@@ -196,7 +196,8 @@ public class PowerplantWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, 
         ShowButtonType();
 
         // StartCoroutine cannot run on an inactive object, so the cost reappears after 1 s only
-        // when the popup is open.
+        // when the popup is open; a pending one is dropped first.
+        StopCoroutine("ShowCostRoutine");
         if (gameObject.activeSelf)
             StartCoroutine("ShowCostRoutine");
     }

@@ -430,15 +430,17 @@ public class WeatherStationWorldSpaceCanvas : ASelectableCanvas, ISelectableSpri
     }
 
     /// <summary>
-    /// Resets to the plain icon, then shows the cost after one second. StartCoroutine cannot run on
-    /// an inactive object, hence the check. The coroutine is started by name, so renaming
-    /// ShowCostRoutine breaks this without a compile error.
+    /// Resets to the plain icon, then shows the cost after one second, dropping a pending one; only
+    /// a repair or an upgrade below max level has a cost. StartCoroutine cannot run on an inactive
+    /// object, hence the check. The coroutine is started by name, so renaming ShowCostRoutine
+    /// breaks this without a compile error.
     /// </summary>
     void RefreshButton()
     {
         ShowActionCost( false );
         ShowButtonType();
-        if( this.gameObject.activeSelf )
+        StopCoroutine( "ShowCostRoutine" );
+        if( this.gameObject.activeSelf && ( weatherStation.IsBroken || weatherStation.CurrentLevel < weatherStation.maxLevel ) )
             StartCoroutine( "ShowCostRoutine" );
     }
 

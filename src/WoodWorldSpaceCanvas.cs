@@ -212,9 +212,10 @@ public class WoodWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISelec
     {
         ShowActionCost( false );
         ShowButtonType();
-        // StartCoroutine needs an active object. Each call starts another one-second delay before
-        // the cost shows.
-        if( this.gameObject.activeSelf )
+        // StartCoroutine needs an active object. Each call drops a pending delay and starts a new
+        // one-second delay before the cost shows, only below max level where there is an upgrade.
+        StopCoroutine( "ShowCostRoutine" );
+        if( this.gameObject.activeSelf && woodContainer.CurrentLevel < woodContainer.maxLevel )
             StartCoroutine( "ShowCostRoutine" );
     }
 

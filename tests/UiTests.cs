@@ -125,7 +125,16 @@ public class UiTests : GameTest
         Host.Wait(0.2f);
         Assert.False(hint.activeSelf);
 
+        var wood = GameManager.WoodContainer;
+        var battery = GameManager.BatteryContainer;
+        wood.CurrentLevel = wood.maxLevel; // nothing left to upgrade: no cost follows the hint
+        battery.CurrentLevel = battery.maxLevel;
+        Host.Hover("BatteryContainer/Selector", true);
+        Host.Wait(1.1f);
+        Assert.Equal("Description/battery", Text("GameUi/HintPanel/Fit/Text"));
+        Host.Hover("BatteryContainer/Selector", false);
         Host.Hover("WoodContainer/Selector", true);
+        Host.Wait(1.1f);
         Assert.Equal("Description/woodContainer", Text("GameUi/HintPanel/Fit/Text"));
         Host.Pinch(0.5f);
         Assert.False(hint.activeSelf);

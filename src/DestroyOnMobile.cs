@@ -4,7 +4,6 @@ public class DestroyOnMobile : MonoBehaviour {
 
 	void Start () {
 		#if MOBILE_INPUT
-		#else
 		Destroy(gameObject);
 		#endif
 	}

@@ -337,7 +337,7 @@ public class UiTests : GameTest
         StartRun();
         Assert.Equal(new Vector2(0.5f, 1f), SceneKit.Find("GameUi/TopBar").GetComponent<RectTransform>().anchorMin);
         Assert.Equal(0.75f, SceneKit.Find("GameUi/CharactersPanel").GetComponent<CanvasGroup>().alpha);
-        Assert.Null(SceneKit.Find("GameUi/KeyboardHint"));
+        Assert.NotNull(SceneKit.Find("GameUi/KeyboardHint")); // built without the mobile input symbol
         Assert.NotNull(SceneKit.Find("GameUi/TouchHint"));
         Assert.False(SceneKit.Find(Bar + "PauseButton/Hover").GetComponent<Image>().enabled);
 

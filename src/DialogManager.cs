@@ -152,8 +152,9 @@ public class DialogManager : MonoBehaviour
 			{
 				// Dead players are dropped. Before KeyEventTime1, players whose DialogIndex is 5
 				// or more are dropped; between KeyEventTime1 and KeyEventTime2, players at 10 or
-				// more are dropped. After KeyEventTime2 only death removes a player.
-				if (list[i].isDead || (GameManager.GameTime < KeyEventTime1 && list[i].DialogIndex >= 5) || (GameManager.GameTime >= KeyEventTime1 && GameManager.GameTime < KeyEventTime2 && list[i].DialogIndex >= 10))
+				// more are dropped. After KeyEventTime2 players who have said all their lines are
+				// dropped.
+				if (list[i].isDead || (GameManager.GameTime < KeyEventTime1 && list[i].DialogIndex >= 5) || (GameManager.GameTime >= KeyEventTime1 && GameManager.GameTime < KeyEventTime2 && list[i].DialogIndex >= 10) || list[i].DialogIndex >= this.DialogsDict[list[i].type.ToString()].Count)
 				{
 					list.Remove(list[i]);
 				}
@@ -462,10 +463,10 @@ public class DialogManager : MonoBehaviour
 	[ContextMenu("Play Story Dialog")]
 	public void PlayNextStoryDialog()
 	{
-		// The count is taken from one snapshot, but StoryPlayers is read again for each index
-		// below; if a player's filter result changes in between, the index can point past the end
-		// of the new list.
-		int count = this.StoryPlayers.Count;
+		// One snapshot serves the whole call, so advancing a player past the filter does not shift
+		// the others under the index.
+		List<Player> storyPlayers = this.StoryPlayers;
+		int count = storyPlayers.Count;
 		if (GameManager.Day > 0 && count > 0)
 		{
 			for (int i = 0; i < count; i++)
@@ -473,15 +474,15 @@ public class DialogManager : MonoBehaviour
 				// An empty localized line is skipped by advancing that player's DialogIndex
 				// without showing anything. The next player in order is then tried in the same
 				// call.
-				if (string.IsNullOrEmpty(this.DialogsDict[this.StoryPlayers[i].type.ToString()].ElementAt(this.StoryPlayers[i].DialogIndex)))
+				if (string.IsNullOrEmpty(this.DialogsDict[storyPlayers[i].type.ToString()].ElementAt(storyPlayers[i].DialogIndex)))
 				{
-					this.StoryPlayers[i].DialogIndex++;
+					storyPlayers[i].DialogIndex++;
 				}
 				else
 				{
 					// Miner is the fallback avatar for any character type not listed below.
 					AvatarType avatarType = AvatarType.Miner;
-					switch (this.StoryPlayers[i].type)
+					switch (storyPlayers[i].type)
 					{
 					case PlayerData.CharacterTypes.Anna:
 						avatarType = AvatarType.Anna;
@@ -508,12 +509,12 @@ public class DialogManager : MonoBehaviour
 						avatarType = AvatarType.Richard;
 						break;
 					}
-					// ElementAt throws if DialogIndex is 15 or more, because each character has
-					// exactly 15 lines, indices 0 to 14.
-					this.PrintDialog(this.DialogsDict[this.StoryPlayers[i].type.ToString()].ElementAt(this.StoryPlayers[i].DialogIndex), avatarType);
+					// Each character has 15 lines, indices 0 to 14; StoryPlayers drops a player
+					// past them.
+					this.PrintDialog(this.DialogsDict[storyPlayers[i].type.ToString()].ElementAt(storyPlayers[i].DialogIndex), avatarType);
 					// The index is advanced only after the line is queued, and the loop stops so
 					// only one survivor speaks per call.
-					this.StoryPlayers[i].DialogIndex++;
+					storyPlayers[i].DialogIndex++;
 					break;
 				}
 			}

@@ -273,6 +273,14 @@ public class StoryTests : GameTest
         Assert.True(Until(() => DialogManager.Instance.sentence.Contains("Events/richardEnter"), 3));
         Assert.True(Unlocked(Ach.unexpectedVisit));
         Assert.True(Colonist("Richard").gameObject.activeSelf);
+
+        // Untranslated (empty) fifth lines are skipped for each in turn; all lines said, none speaks.
+        Reload(At(1, 8) - 2, s => { foreach (var p in s.players.Values) p.dialogIndex = 4; });
+        foreach (var lines in DialogManager.Instance.DialogsDict.Values) lines[4] = "";
+        Assert.False(Until(() => DialogManager.Instance.sentence.Count > 0, 3));
+        Assert.All(Object.FindObjectsOfType<Player>(), p => Assert.Equal(5, p.DialogIndex));
+        Reload(At(23, 8) - 2, s => { foreach (var p in s.players.Values) p.dialogIndex = 15; });
+        Assert.False(Until(() => DialogManager.Instance.sentence.Count > 0, 3));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -283,8 +283,8 @@ public class GameUiView : MonoBehaviour
 
     /// <summary>
     /// Without a battery, a broken power plant makes the energy icon follow the shared no-power
-    /// light animation (0 is off, -1 or 1 is on), so it blinks with the lights. With a battery, a
-    /// broken plant shows the hours left on a battery bar.
+    /// light animation (0 is off, -1 or 1 is on), so it blinks with the lights, and a working plant
+    /// shows it on. With a battery, a broken plant shows the hours left on a battery bar.
     /// </summary>
     private void SetEnergyStatus()
     {
@@ -308,6 +308,10 @@ public class GameUiView : MonoBehaviour
                         energyImage.sprite = energyOn;
                         break;
                 }
+            }
+            else
+            {
+                energyImage.sprite = energyOn;
             }
 
             leftBarBg.sprite = barNormal;

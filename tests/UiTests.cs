@@ -44,6 +44,12 @@ public class UiTests : GameTest
         Assert.Same(GameUiView.Instance.temperatureNoData, SceneKit.Find(Bar + "TemperatureIcon").GetComponent<Image>().sprite);
         Host.Wait(3f);
         Assert.Equal("<b>0</b>h", Text(Bar + "Battery"));
+        var energy = SceneKit.Find(Bar + "Energy").GetComponent<Image>();
+        GameManager.BatteryContainer.IsUnlocked = false; // no battery: the icon blinks while broken
+        Assert.True(Until(() => energy.sprite?.name == "energyOff", 2));
+        GameManager.Powerplant.IsBroken = false;
+        Host.Wait(0.2f);
+        Assert.Equal("energyOn", energy.sprite.name);
 
         bool? paused = null, fast = null;
         Action<bool> onPause = p => paused = p, onFast = f => fast = f;

@@ -49,6 +49,7 @@ public class GamepadSupport : MonoBehaviour {
         // When menu is selected we prevent standard movement
         if (GameplayEntity.CurrentFocus != null && GameplayEntity.CurrentFocus.IsMenuSelected) {
             inputX = 0f;
+            inputXRaw = 0f;
         }
 
         // When the no-snap axis is at least as strong, free movement wins and snapping is disarmed

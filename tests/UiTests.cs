@@ -302,6 +302,17 @@ public class UiTests : GameTest
             Host.Press("PreviousObject");
             Host.Wait(1f);
             Assert.True(CameraX < x);
+
+            ReInput.SetAxis("UIVertical", 1f); // the focused object's menu: the stick stays on it
+            Host.Frame();
+            ReInput.SetAxis("UIVertical", 0f);
+            Assert.True(GameplayEntity.CurrentFocus.IsMenuSelected);
+            x = CameraX;
+            ReInput.SetAxis("MoveHorizontalNoSnap", 1f);
+            Host.Wait(0.5f);
+            ReInput.SetAxis("MoveHorizontalNoSnap", 0f);
+            Host.Wait(0.5f);
+            Assert.Equal(x, CameraX);
         }
         finally
         {

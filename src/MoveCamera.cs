@@ -182,11 +182,12 @@ public class MoveCamera : MonoBehaviour
     public void MoveToPosition(float xPos)
     {
         Debug.Log("move camera from " + Rb2D.position.x + " to " + xPos);
+        StopFreeMoveRoutine();
         Rb2D.velocity = Vector2.zero;
         Rb2D.drag = MouseHoldDrag;
 
-        // Zeroes velocity and drag first so leftover inertia doesn't carry the camera past the
-        // target; the 1.5 offset is added before clamping.
+        // Stops a release glide and zeroes velocity and drag first so leftover inertia doesn't
+        // carry the camera past the target; the 1.5 offset is added before clamping.
         Rb2D.position = new Vector2(ClampCameraX(xPos + 1.5f), Rb2D.position.y);
     }
 

@@ -246,6 +246,11 @@ public class UiTests : GameTest
         Host.Drag(new Vector3(1200, 500, 0), new Vector3(800, 500, 0));
         Host.Wait(1f);
         Assert.True(CameraX > x + 1f);
+        Host.Drag(new Vector3(1200, 500, 0), new Vector3(800, 500, 0)); // a flick's glide, then a jump
+        Click("GameUi/ContainerButtons/Electro");
+        Host.Wait(1f);
+        Assert.InRange(CameraX - GameManager.ElectroContainer.transform.position.x, 0f, 2f);
+        Host.Pinch(0.5f);
 
         var tap = new Vector3(900, 500, 0);
         float size = Camera.main.orthographicSize;

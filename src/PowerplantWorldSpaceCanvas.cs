@@ -104,8 +104,8 @@ public class PowerplantWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, 
     private void EnterContainer(bool enter)
     {
         // Opens only when zoomed in, and only while the plant is broken or battery is still
-        // locked.
-        if ((GameCamera.Instance.IsZoomIn && powerplant.IsBroken) || (GameCamera.Instance.IsZoomIn && !GameManager.BatteryContainer.IsUnlocked))
+        // locked; leaving is taken whatever the plant's state, so the popup can close.
+        if ((GameCamera.Instance.IsZoomIn && powerplant.IsBroken) || (GameCamera.Instance.IsZoomIn && !GameManager.BatteryContainer.IsUnlocked) || (GameCamera.Instance.IsZoomIn && !enter))
         {
             mouseOnContainer = enter;
             if (enter)

@@ -142,6 +142,12 @@ public class UiTests : GameTest
         Host.Hover("WoodContainer/Selector", true);
         Host.Wait(1.1f);
         Assert.Equal("Description/woodContainer", Text("GameUi/HintPanel/Fit/Text"));
+        GameManager.Powerplant.IsBroken = true;
+        Host.Hover("Powerplant/Selector", true);
+        GameManager.Powerplant.IsBroken = false; // repaired under the pointer, the battery unlocked
+        Host.Hover("Powerplant/Selector", false);
+        Host.Wait(0.2f);
+        Assert.False(Shown("Powerplant/Selector/Canvas"));
         Host.Pinch(0.5f);
         Assert.False(hint.activeSelf);
         Assert.Empty(EngineHost.Errors);

@@ -18,8 +18,8 @@ public class HintHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     private void Awake()
     {
         hoover = GetComponentInChildren<DisableHooverOnStart>();
-        hoover.SetActive(false);
-        Destroy(this);
+        if (hoover != null)
+            hoover.SetActive(false);
     }
 
     private void OnDisable()

@@ -130,6 +130,11 @@ public class UiTests : GameTest
         Host.Hover("Fridge/Selector", false);
         Host.Wait(0.2f);
         Assert.False(hint.activeSelf);
+        var highlight = SceneKit.Find(Bar + "PauseButton/Hover").GetComponent<Image>();
+        Host.Hover(Bar + "PauseButton", true);
+        Assert.True(highlight.enabled);
+        Host.Hover(Bar + "PauseButton", false);
+        Assert.False(highlight.enabled);
 
         var wood = GameManager.WoodContainer;
         var battery = GameManager.BatteryContainer;

@@ -430,9 +430,11 @@ public class PlayerWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISel
             {
                 mouseOnWorkPanel = true;
                 mouseOnLearnPanel = false;
-                // Cancels any pending hide timers so that moving from learn to work doesn't close
-                // the section that was just opened.
-                StopAllCoroutines();
+                // Cancels the sections' pending hide timers so that moving from learn to work
+                // doesn't close the section that was just opened; the container's and the canvas's
+                // timers run on.
+                StopCoroutine("HideWorkPanelRoutine");
+                StopCoroutine("HideLearnPanelRoutine");
                 workSection.SetActive(true);
                 learnSection.SetActive(false);
             }
@@ -453,7 +455,8 @@ public class PlayerWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISel
             {
                 mouseOnLearnPanel = true;
                 mouseOnWorkPanel = false;
-                StopAllCoroutines();
+                StopCoroutine("HideWorkPanelRoutine");
+                StopCoroutine("HideLearnPanelRoutine");
                 workSection.SetActive(false);
                 learnSection.SetActive(true); 
             }

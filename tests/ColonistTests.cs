@@ -51,6 +51,14 @@ public class ColonistTests : GameTest
         x = juliett.transform.position.x;
         Host.Wait(1);
         Assert.Equal(x, juliett.transform.position.x);
+        const string popup = "Player_Juliett/Selector/Canvas";
+        Host.Hover("Player_Juliett/Selector", false); // the pointer goes over the popup, into Work and off
+        Host.Hover(popup, true);
+        Host.Hover(popup + "/Alive/Work", true);
+        Host.Hover(popup + "/Alive/Work", false);
+        Host.Hover(popup, false);
+        Host.Wait(1);
+        Assert.False(Shown(popup));
 
         Assert.True(Until(() => jacob.woodCount > 0));
         Node tree = jacob.TargetNode;

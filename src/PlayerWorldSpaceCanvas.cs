@@ -536,7 +536,6 @@ public class PlayerWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISel
             {
                 // Leaving the canvas also drops the section flags, so only the 0.45 s canvas timer
                 // or a re-entry keeps the popup open.
-                mouseOnCanvas = false;
                 mouseOnWorkPanel = false;
                 mouseOnLearnPanel = false;
                 StartCoroutine("HideCanvasRoutine");

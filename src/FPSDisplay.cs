@@ -21,6 +21,7 @@ public class FPSDisplay : MonoBehaviour
         for (int i = 0; i < colors.Length; i++)
             colors[i] = Color.blue;
         tex.SetPixels(colors);
+        tex.Apply();
 
         style = new GUIStyle();
         style.normal.background = tex;

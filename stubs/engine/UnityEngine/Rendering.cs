@@ -115,6 +115,10 @@ namespace UnityEngine {
         public void SetPixels(Color[] colors) {
             m_pixels = (Color[])colors.Clone();
         }
+
+        /// <summary>Uploads the set pixels to the graphics card: there is none here.</summary>
+        public void Apply() {
+        }
     }
 
     /// <summary>A placeholder sprite.</summary>

@@ -18,6 +18,8 @@ public class BuyResourcesPopup : MonoBehaviour {
 
 	ResourceList.ResourceType currentResource;
 
+	bool pausedByPopup;
+
 	void Start() {
 		gameObject.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
 
@@ -40,6 +42,7 @@ public class BuyResourcesPopup : MonoBehaviour {
 
 		// The game is paused only if it is running at normal speed or faster.
 		if (GameManager.GameSpeed >= TimeSettings.NormalGameSpeed) {
+			pausedByPopup = true;
 			GameUiView.Instance.PauseGame();
 		}
 
@@ -131,11 +134,12 @@ public class BuyResourcesPopup : MonoBehaviour {
 	public void OnCloseButtonTapped() {
 		gameObject.SetActive(false);
 
-		// PauseGame is called again when the game speed is 0 at close, which undoes the pause set
-		// when the popup opened.
-		if (GameManager.GameSpeed == 0) {
+		// PauseGame is called again when the popup paused the game and the speed is still 0 at
+		// close, which undoes that pause; a pause the player made stays.
+		if (pausedByPopup && GameManager.GameSpeed == 0) {
 			GameUiView.Instance.PauseGame();
 		}
+		pausedByPopup = false;
 	}
 
 	public void OnBuyResourceTapped() {

@@ -110,9 +110,11 @@ public class GlitchActivator : MonoBehaviour
 
     private void OnDisable()
     {
-        // Disabling stops the routines, so they start anew when players come again.
+        // Disabling stops the routines, so they start anew when players come again, and a glitch
+        // cut short puts the default material back.
         checkRoutineRunning = false;
         glitchActive = false;
+        SetDefaultMaterial();
     }
 
     private void OnDestroy()

@@ -337,12 +337,16 @@ public class DeviceTests : GameTest
         float before = lab.SymmetryLevel;
         Host.Wait(2f);
         Assert.InRange(before - lab.SymmetryLevel, 0.001f * 2 * GameManager.FastForwardSpeed * 0.9f, 0.001f * 2 * GameManager.FastForwardSpeed * 1.1f);
+        john.RestLevel = 0.4f; // feeling bad holds his symmetry at 1
+        john.SymmetryLevel = 1f;
+        Host.Wait(0.5f);
+        var sprite = SceneKit.Find("LabTerminal/GlitchArea/glitchSprite0").GetComponent<SpriteRenderer>();
+        Assert.NotNull(sprite.material); // the glitch plays
         var area = SceneKit.Find("LabTerminal/GlitchArea"); // disabled with John inside, it works again
         area.SetActive(false);
         Host.Frame();
+        Assert.Null(sprite.material); // and leaves no glitch on
         area.SetActive(true);
-        john.RestLevel = 0.4f; // feeling bad holds his symmetry at 1
-        john.SymmetryLevel = 1f;
         lab.SymmetryLevel = 0.995f;
         Host.Wait(10f);
         Assert.True(lab.IsBroken);

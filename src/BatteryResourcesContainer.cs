@@ -172,8 +172,7 @@ public class BatteryResourcesContainer : MonoBehaviour {
 	/// Returns current capacity progress (from 1 to 0)
 	/// </summary>
 	public float GetTimeLeftProgress() {
-		float progress = (float)ResourcesCount /  maxCapacityOnLevel[CurrentLevel];
-		return progress;
+		return ResourcesCount / maxCapacityOnLevel[CurrentLevel];
 	}
 	public float GetCurrentResourcesProgress() {
 		// Fill measured against the top level's capacity, e.g. 300 of 1200 gives 0.25.

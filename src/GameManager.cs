@@ -284,12 +284,12 @@ public class GameManager : MonoBehaviour {
             if (Instance.m_GamePlayerObjects == null) {
                 Instance.m_GamePlayerObjects = new Dictionary<string, Player>();
 
-                Player[] m_players = FindObjectsOfType<Player>();
+                Player[] players = FindObjectsOfType<Player>();
 
-                for (int i = 0; i < m_players.Length; i++) {
+                for (int i = 0; i < players.Length; i++) {
                     // Keys come from the player type, so two players with the same type make Add
                     // throw.
-                    Instance.m_GamePlayerObjects.Add(m_players[i].type.ToString(), m_players[i]);
+                    Instance.m_GamePlayerObjects.Add(players[i].type.ToString(), players[i]);
                 }
             }
 
@@ -299,13 +299,13 @@ public class GameManager : MonoBehaviour {
 
     public static List<Capsule> WorkingCapsules {
         get {
-            List<Capsule> m_working = new List<Capsule>();
+            List<Capsule> working = new List<Capsule>();
             for (int i = 0; i < Capsules.Length; i++) {
                 if (!Capsules[i].IsBroken) {
-                    m_working.Add(Capsules[i]);
+                    working.Add(Capsules[i]);
                 }
             }
-            return m_working;
+            return working;
         }
     }
 

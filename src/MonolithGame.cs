@@ -161,9 +161,9 @@ public class MonolithGame : MonoBehaviour
     /// Each rise step sets an absolute fraction of 0.25, 0.5, 0.75 or 1. Restarting the routine
     /// begins from the current position, so a new step cancels the previous one mid-way.
     /// </summary>
-    private void HandleMonolithEvent(StoryEvent.Type obj)
+    private void HandleMonolithEvent(StoryEvent.Type storyEvent)
     {
-        switch (obj)
+        switch (storyEvent)
         {
             case StoryEvent.Type.MonolithRise1:
                 monolithRisePercent = 0.25f;
@@ -227,17 +227,15 @@ public class MonolithGame : MonoBehaviour
         float time = TimeSettings.LerpDuration;
         float timer = 0;
 
-        Vector3 monolithStartPos = monolithObject.transform.localPosition;
-        float startMon = monolithStartPos.y;
+        float startMon = monolithObject.transform.localPosition.y;
 
         float startWea = weatherStationObject.transform.localPosition.y;
         // The target comes from the rise fraction. For example, a fraction of 0.5 between y 0 and
         // y 10 gives y 5.
         float monolithTargetPosY = Mathf.Lerp(minMonolithPosY, maxMonolithPosY, monolithRisePercent);
-        float weatherStationTargetPosY;
         // The weather station's upper limit is always the Mobile value. maxWeatherStationPosY is
         // never read.
-        weatherStationTargetPosY = Mathf.Lerp(minWeatherStationPosY, maxWeatherStationPosYMobile, monolithRisePercent);
+        float weatherStationTargetPosY = Mathf.Lerp(minWeatherStationPosY, maxWeatherStationPosYMobile, monolithRisePercent);
         float start = Time.realtimeSinceStartup;
         while (timer < time)
         {

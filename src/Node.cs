@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class Node : MonoBehaviour
 {
-    [HeaderAttribute("true on left, false on right")] [SerializeField] bool queueOnLeft = true;
+    [Header("true on left, false on right")] [SerializeField] bool queueOnLeft = true;
 
     float queueSpace;
 

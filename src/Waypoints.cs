@@ -382,10 +382,10 @@ public class Waypoints : MonoBehaviour
         {
             if (IsInPowerplant(player))
             {
-                Node whatever = closetsNode;
+                Node targetNode = closetsNode;
                 closetsNode = GetPowerplantEnterNode(player);
                 // The entrance node is shared, so the real target is kept by the worker.
-                player.nextNode = whatever;
+                player.nextNode = targetNode;
             }
             else
             {
@@ -401,9 +401,9 @@ public class Waypoints : MonoBehaviour
             }
             else
             {
-                Node whatever = closetsNode;
+                Node targetNode = closetsNode;
                 closetsNode = GetPowerplantEnterNode(player);
-                player.nextNode = whatever;
+                player.nextNode = targetNode;
             }
         }
 

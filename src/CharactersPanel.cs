@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class CharactersPanel : MonoBehaviour {
-	[HeaderAttribute("Players")]
+	[Header("Players")]
 	[SerializeField] PlayerButton[] playerButton;
 
 	[SerializeField] GameObject charactersContainer;

@@ -162,15 +162,15 @@ public class GamepadSupport : MonoBehaviour {
     GameplayEntity GetNearbyEntity() {
         // Only entities within 10 units of the camera on x can take focus. Otherwise this returns
         // null.
-        float lastStep = 10f;
-        float step = 0f;
+        float nearestDistance = 10f;
+        float distance = 0f;
         GameplayEntity focus = null;
         List<GameplayEntity> entities = SelectableObjects.Get();
         for (int i = 0; i < entities.Count; i++) {
             var pos = entities[i].transform.position;
-            step = Mathf.Abs(pos.x - GameCamera.Instance.transform.position.x);
-            if (step < lastStep) {
-                lastStep = step;
+            distance = Mathf.Abs(pos.x - GameCamera.Instance.transform.position.x);
+            if (distance < nearestDistance) {
+                nearestDistance = distance;
                 focus = entities[i];
             }
         }

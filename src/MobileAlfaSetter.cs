@@ -9,7 +9,6 @@ public class MobileAlfaSetter : MonoBehaviour {
 	[SerializeField] float mobileAlfa = .75f;
 
 	void Awake () {
-		CanvasGroup cv = GetComponent<CanvasGroup>();
-		cv.alpha = mobileAlfa;
+		GetComponent<CanvasGroup>().alpha = mobileAlfa;
 	}
 }

@@ -494,8 +494,7 @@ public class MoveCamera : MonoBehaviour
 
     private float ClampCameraX(float newX)
     {
-        float x = Mathf.Clamp(newX, left, right);
-        return x;
+        return Mathf.Clamp(newX, left, right);
     }
 
     private void Reset()

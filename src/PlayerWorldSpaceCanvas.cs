@@ -277,21 +277,21 @@ public class PlayerWorldSpaceCanvas : ASelectableCanvas, ISelectableSprite, ISel
                 workButtonProgress.SetActive(true);
                 // Carried amount as 0..1 of a capacity of 10. For example, 4 wood gives 0.4, and
                 // anything at or above 10 clamps to 1.
-                workButtonProgressImage.fillAmount = Mathf.InverseLerp(0, 10, player.woodCount);
+                workButtonProgressImage.fillAmount = Mathf.InverseLerp(0, GamePlayerSettings.MaxResourcesCapacity, player.woodCount);
                 workButtonProgressMaxImage.fillAmount = workWoodProgress.fillAmount;
                 break;
             case Player.Action.WorkFood:
             case Player.Action.DumpFood:
                 workButtonImage.sprite = w_food;
                 workButtonProgress.SetActive(true);
-                workButtonProgressImage.fillAmount = Mathf.InverseLerp(0, 10, player.foodCount);
+                workButtonProgressImage.fillAmount = Mathf.InverseLerp(0, GamePlayerSettings.MaxResourcesCapacity, player.foodCount);
                 workButtonProgressMaxImage.fillAmount = workFoodProgress.fillAmount;
                 break;
             case Player.Action.WorkElectro:
             case Player.Action.DumpElectro:
                 workButtonImage.sprite = w_electro;
                 workButtonProgress.SetActive(true);
-                workButtonProgressImage.fillAmount = Mathf.InverseLerp(0, 10, player.electroCount);
+                workButtonProgressImage.fillAmount = Mathf.InverseLerp(0, GamePlayerSettings.MaxResourcesCapacity, player.electroCount);
                 workButtonProgressMaxImage.fillAmount = workElectroProgress.fillAmount;
                 break;
             case Player.Action.WorkBattery:

@@ -341,7 +341,7 @@ public class TutorialManager : MonoBehaviour
         }
     }
 
-    void OnBadCondition(Player arg1, bool feelsBad)
+    void OnBadCondition(Player player, bool feelsBad)
     {
         if (feelsBad)
         {

@@ -140,7 +140,7 @@ public static class SceneKit
     /// Gives every serialized field of the component that is still empty a blank placeholder: a
     /// sprite, clip, material or texture, or a component of its type on a fresh child object (an
     /// audio source gets a blank clip of 1 s).
-    /// Arrays get length entries. Fields that jobs follow are set by hand before this.
+    /// Arrays get length entries. Fields that the game follows are set by hand before this.
     /// </summary>
     public static T Fill<T>(T component, int length = 4) where T : Component
     {

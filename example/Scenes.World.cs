@@ -1,4 +1,4 @@
-// The GameScene's world as its scene file would hold it (issue 5 point 1); the UI part is in Scenes.cs.
+// The GameScene's world as its scene file would hold it; the UI part is in Scenes.cs.
 //
 // Root objects, left to right along x (the ground is GamePlayerSettings.BasePlayerPosY):
 //   Mine (tag "mine"), Tree_0..Tree_7, Ship, Module_0..Module_2, ModuleEnd, Grave_0..Grave_4,

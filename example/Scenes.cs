@@ -1,4 +1,4 @@
-// The game's scenes as their scene files would hold them (issue 5 point 1): menus, HUD, popups and
+// The game's scenes as their scene files would hold them: menus, HUD, popups and
 // managers here, the GameScene's world in Scenes.World.cs.
 //
 // What a user clicks:

@@ -5,7 +5,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Colonists take orders and work (issue 6): orders given through a colonist's popup, the walk
+/// Colonists take orders and work: orders given through a colonist's popup, the walk
 /// and the queues, each job's loop, and the orders that the code refuses or redirects.
 /// </summary>
 public class ColonistTests : GameTest

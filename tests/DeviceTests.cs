@@ -6,13 +6,13 @@ using static GameServicesManager;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Issue 8: the shelter's devices break and are repaired, upgraded and kept running. Breaks come
+/// The shelter's devices break and are repaired, upgraded and kept running. Breaks come
 /// from BreakManager's dice, so most tests break a device directly as it does (one seeded run
 /// rolls them); the rest goes through the example's scenes as a user would. Survival runs on Medium.
 /// </summary>
 public class DeviceTests : GameTest
 {
-    const float Start = 8 * 60f;
+    const float Start = TimeSettings.GameStartHour * 60f;
 
     public DeviceTests()
     {
@@ -138,7 +138,7 @@ public class DeviceTests : GameTest
 
         Assert.True(Host.Click("GameUi/ContainerButtons/Food"));
         Act("LabTerminal");
-        Until(Clock(GameManager.GameTime + TimeSettings.RepairFactor * 4 + 2));
+        Until(Clock(GameManager.GameTime + TimeSettings.RepairFactor * GameManager.LabTerminal.repairElectroCost + 2));
         Assert.False(GameManager.LabTerminal.IsBroken);
         Host.Wait(1f);
         Assert.True(john.foodCount > food);

@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Needs, bad condition, death and the dead colonist's popup, revive, game over and the fly-away
-/// ending (issue 7).
+/// ending.
 /// </summary>
 public class NeedsTests : GameTest
 {
@@ -40,7 +40,7 @@ public class NeedsTests : GameTest
 
         // One need step every three frames, 4 game minutes a second: Hard's full rate when frozen,
         // 0.3 of it when warm.
-        float full = GamePlayerSettings.GetTiredSpeed * 4 * 5 / 3f, hunger = GamePlayerSettings.GetHungrySpeed * 4 * 5 / 3f;
+        float full = GamePlayerSettings.GetTiredSpeed * TimeSettings.FastGameSpeed * 5 / 3f, hunger = GamePlayerSettings.GetHungrySpeed * TimeSettings.FastGameSpeed * 5 / 3f;
         Assert.InRange(1 - kate.RestLevel, full * 0.95f, full * 1.05f);
         Assert.InRange(1 - jacob.RestLevel, full * 0.28f, full * 0.32f);
         Assert.InRange(1 - john.EatLevel, hunger * 0.95f, hunger * 1.05f);

@@ -5,7 +5,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The start (issue 5): from the main menu, the Survival button begins a new run in the game scene.
+/// The start: from the main menu, the Survival button begins a new run in the game scene.
 /// </summary>
 public class StartTests : GameTest
 {

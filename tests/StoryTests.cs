@@ -9,7 +9,7 @@ using Ach = GameServicesManager.AchievementsID;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Issue 9: weather, forecast, station and radio popups, story, dialogs, tutorial, notifications.
+/// Weather, forecast, station and radio popups, story, dialogs, tutorial, notifications.
 /// Late story times come from a save written by the game's SaveManager from the menu, then continued.
 /// </summary>
 public class StoryTests : GameTest
@@ -80,7 +80,7 @@ public class StoryTests : GameTest
         });
         var station = GameManager.WeatherStation;
         Assert.Equal(-22f, station.CurrentTemperature);
-        Assert.Equal(2f / 30f, Alpha("WeatherStation/darkSkySprite"), 3);
+        Assert.Equal(2f / TimeSettings.GamelengthDays, Alpha("WeatherStation/darkSkySprite"), 3);
         Assert.Equal(0f, Alpha(Night));
         Assert.Equal(new Color(1, 1, 1, 0), Find("WeatherStationLight").GetComponent<SpriteRenderer>().color);
         Host.Wait(3);

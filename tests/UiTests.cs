@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// HUD, menus, popups and controls (issue 10), each through the example's scenes as a user would.
+/// HUD, menus, popups and controls, each through the example's scenes as a user would.
 /// </summary>
 public class UiTests : GameTest
 {

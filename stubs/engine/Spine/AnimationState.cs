@@ -10,7 +10,7 @@ namespace Spine {
     /// End when it is replaced or a queued entry takes over.
     /// The timeline events ("hit", "unload_start", "unload_stop") come from skeleton data, which
     /// there is none of: they are never fired. Only AnimationController listens to them, to play the
-    /// chop sound and to set Player.isKneeling, which no job reads.
+    /// chop sound and to set Player.isKneeling, which nothing reads.
     /// </summary>
     public class AnimationState {
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);

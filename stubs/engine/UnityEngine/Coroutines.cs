@@ -91,9 +91,9 @@ namespace UnityEngine {
             } else if (current is Coroutine inner) {
                 WaitOn(c, inner);
             } else if (current is IEnumerator nested) {
-                Coroutine inner2 = Start(c.m_owner, nested, null);
-                c.m_child = inner2;
-                WaitOn(c, inner2);
+                Coroutine child = Start(c.m_owner, nested, null);
+                c.m_child = child;
+                WaitOn(c, child);
             }
         }
 
